@@ -1,0 +1,29 @@
+using System;
+using StandIn;
+using Xunit;
+
+// Engine state is static: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>Each test starts from an empty world with its own save folder.</summary>
+    public abstract class World : IDisposable
+    {
+        protected readonly string SaveFolder;
+
+        protected World()
+        {
+            SaveFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", SaveFolder);
+            Environment.SetEnvironmentVariable("UNITY_HOST_MAP", null);
+            Host.Reset();
+        }
+
+        public virtual void Dispose()
+        {
+            Assert.Empty(Host.Errors);
+            if (System.IO.Directory.Exists(SaveFolder)) System.IO.Directory.Delete(SaveFolder, true);
+        }
+    }
+}
