@@ -439,7 +439,7 @@ public class BuildInfinity : MonoBehaviour
         }
 
         yield return new WaitForEndOfFrame();
-        StartCoroutine(BuildFloors(Tuner.howManyFloor));
+        StartCoroutine(BuildFloors(Tuner.infinityFloorCount));
         yield break;
     }
 

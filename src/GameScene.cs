@@ -286,7 +286,7 @@ public class GameScene : BaseScene
 				}
 				NoBlurCanvus.instance.LeftRightButtonIn();
 				StartCoroutine(CreateLevel.instance.BackToMenu());
-				Singleton<GameMgr>.Instance.Audios.PlayBgm(Singleton<GameMgr>.Instance.Audios.MapBGM, normalizeVolume: true);
+				Singleton<GameMgr>.Instance.Audios.PlayBgm(Singleton<GameMgr>.Instance.Audios.MapBGM, isLooping: true);
 				AdUtils.loadInterstitialAdBetweenScreens(base.gameObject.name);
 			}
 			else

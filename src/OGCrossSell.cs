@@ -972,6 +972,15 @@ public class OGCrossSell : BasePlugin {
         return priorityList;
     }
 
+    /// <summary>
+    /// The ad's file name (its url) carries the image's hash, so a url without the stored hash
+    /// means the config now points at another image.
+    /// </summary>
+    private bool CheckIfFilenameHasTextInside(string filename, string text)
+    {
+        return !string.IsNullOrEmpty(filename) && !string.IsNullOrEmpty(text) && filename.Contains(text);
+    }
+
     public bool IsAppInstalled(string iOSDeepLink, string androidPackage)
     {
         return TechMgr.NativeHelper.DetectApp(iOSDeepLink, androidPackage);

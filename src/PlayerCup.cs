@@ -385,11 +385,11 @@ public class PlayerCup : MonoBehaviour
 		if (GlassBallInfinity.gamePoint > TechMgr.Datastore.GameDb.endlessHighestScore)
 		{
 			TechMgr.Datastore.GameDb.endlessHighestScore = GlassBallInfinity.gamePoint;
-			GameScene.instance.saveEndlessData(firstStage: true, GlassBallInfinity.instance.howManyCombo, GlassBallInfinity.instance.rocketCount, GlassBallInfinity.instance.balloonCount);
+			GameScene.instance.saveEndlessData(ifNewHigh: true, GlassBallInfinity.instance.howManyCombo, GlassBallInfinity.instance.rocketCount, GlassBallInfinity.instance.balloonCount);
 		}
 		else
 		{
-			GameScene.instance.saveEndlessData(firstStage: false, GlassBallInfinity.instance.howManyCombo, GlassBallInfinity.instance.rocketCount, GlassBallInfinity.instance.balloonCount);
+			GameScene.instance.saveEndlessData(ifNewHigh: false, GlassBallInfinity.instance.howManyCombo, GlassBallInfinity.instance.rocketCount, GlassBallInfinity.instance.balloonCount);
 		}
 		// Endless mode restarts at once; there is no revive screen there apart from extraLife.
 		CreateLevelInfinity.instance.RestartLevel();
@@ -401,7 +401,7 @@ public class PlayerCup : MonoBehaviour
 		GlassBall.instance.canPunch = false;
 		GlassBall.instance.inCup = false;
 		GameScene.instance.saveLoseData();
-		GameScene.instance.saveRetryData(isFail: false);
+		GameScene.instance.saveRetryData(ifWin: false);
 		// The visible try count and the analytics count both rise, and the label shows the new
 		// value.
 		GameScene.oneStageAttempNumber++;

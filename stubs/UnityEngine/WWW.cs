@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public sealed class WWW
+    public sealed class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         readonly Task request;
@@ -62,6 +62,8 @@ namespace UnityEngine
             }
             return url;
         }
+
+        public void Dispose() { }
 
         /// <summary>A coroutine that yields this resumes once the answer is in.</summary>
         internal void Wait() { request.Wait(); }

@@ -18,6 +18,8 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", SaveFolder);
             Environment.SetEnvironmentVariable("UNITY_HOST_MAP", null);
             Host.Reset();
+            TechMgr.Datastore.LoadModelsFromDisk();
+            TechMgr.Backdoor.Reset();
         }
 
         public virtual void Dispose()

@@ -1,0 +1,19 @@
+/// <summary>
+/// A crossable app: its saved data joined with its config.
+/// </summary>
+public class CsApp
+{
+    public CsAppData appData;
+    public CsAppConfig appConfig;
+    public bool IsClickedYes;
+
+    public CsApp()
+    {
+    }
+
+    public CsApp(CsAppData appData, CsAppConfig appConfig)
+    {
+        this.appData = appData;
+        this.appConfig = appConfig;
+    }
+}

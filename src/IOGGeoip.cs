@@ -1,0 +1,4 @@
+public interface IOGGeoip
+{
+    void DetectCountry(OnCountryDetect onCountryDetect);
+}
