@@ -65,4 +65,67 @@ public partial class Tuner : MonoBehaviour
     public static string[] FBText;
     public static string[] ShareText;
 
+    /// <summary>
+    /// Reads the tuning data shipped in Resources/TunerData.json. The canvas is 1920 units high,
+    /// so its width in canvas units follows the screen's shape: 1080 on a 1080 x 1920 screen.
+    /// </summary>
+    private void Awake()
+    {
+        instance = this;
+        screenAspect = 1920f * Screen.width / Screen.height;
+
+        JsonData data = JsonMapper.ToObject(Resources.Load<TextAsset>("TunerData").text);
+        basicBallForce = ReadFloat(data["basicBallForce"]);
+        highBallForce = ReadFloat(data["highBallForce"]);
+        narrowBallForce = ReadFloat(data["narrowBallForce"]);
+        PlayerCupSize = ReadFloat(data["PlayerCupSize"]);
+        MovingCupTime = ReadFloat(data["MovingCupTime"]);
+        PunchTime = ReadFloat(data["PunchTime"]);
+        tileAngle = ReadFloat(data["tileAngle"]);
+        flyFloor = (int)data["flyFloor"];
+        springFloor = (int)data["springFloor"];
+        rocketFloor = (int)data["rocketFloor"];
+        RocketRate = (int)data["RocketRate"];
+        SpringRate = (int)data["SpringRate"];
+        SpringRateUnderHigh = (int)data["SpringRateUnderHigh"];
+        comboNumber = (int)data["comboNumber"];
+        rubberBandingType = (int)data["rubberBandingType"];
+        infinityFloorCount = (int)data["infinityFloorCount"];
+        DoubleNoFloorRate = (int)data["DoubleNoFloorRate"];
+        LeftNoFloorRate = (int)data["LeftNoFloorRate"];
+        RightNoFloorRate = (int)data["RightNoFloorRate"];
+        BossStartAt = (int)data["BossStartAt"];
+        unleashTheEvilLevel = (int)data["unleashTheEvilLevel"];
+        DoubleFloorRate = (int)data["DoubleFloorRate"];
+        SpecialCupRate = (int)data["SpecialCupRate"];
+        AllFastWheelFloor = (int)data["AllFastWheelFloor"];
+        // Filled from the remote config by GameMgr.Init.
+        interstitialShowLogic = new List<int>();
+        MapTitleText = JsonMapper.ToObject<string[]>(data["MapTitleText"].ToJson());
+        JohnOrFBText = JsonMapper.ToObject<string[]>(data["JohnOrFBText"].ToJson());
+
+        UIColors = new List<List<Color>>();
+        foreach (string[] row in JsonMapper.ToObject<string[][]>(data["UIColors"].ToJson()))
+        {
+            UIColors.Add(new List<Color>(System.Array.ConvertAll(row, ReadColor)));
+        }
+
+        LevelList = JsonMapper.ToObject<List<levelData>>(data["LevelList"].ToJson());
+        EndlessList = JsonMapper.ToObject<List<levelData>>(data["EndlessList"].ToJson());
+        Tuned = true;
+    }
+
+    private static float ReadFloat(JsonData value)
+    {
+        return value.IsDouble ? (float)(double)value : (int)value;
+    }
+
+    /// <summary>
+    /// "#RRGGBB" as a colour.
+    /// </summary>
+    private static Color ReadColor(string hex)
+    {
+        int rgb = System.Convert.ToInt32(hex.TrimStart('#'), 16);
+        return new Color32((byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb, 255);
+    }
 }

@@ -220,7 +220,7 @@ namespace UnityEngine
                 {
                     if (type == typeof(Transform) || type == typeof(MonoBehaviour) || f.IsInitOnly) continue;
                     bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField), false);
-                    if (!engineType && (!serialized || f.IsNotSerialized)) continue;
+                    if (!engineType && (!serialized || f.IsDefined(typeof(NonSerializedAttribute), false))) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }
             }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine): WWW and WWWForm, doing real HTTP through HttpClient.
 // The game's addresses are fixed, so UNITY_HOST_MAP ("host=http://127.0.0.1:port;...") points a host
-// at this machine: a request to a mapped host goes to the mapped address instead.
+// at this machine: a request to a mapped host goes to the mapped address instead. A request to any
+// other host than this machine fails at once, as on a device with no network.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +22,14 @@ namespace UnityEngine
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            HttpRequestMessage message = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, MapHost(url));
+            Uri target = new Uri(MapHost(url));
+            if (!target.IsLoopback)
+            {
+                m_error = "Cannot resolve destination host: " + target.Host;
+                request = Task.CompletedTask;
+                return;
+            }
+            HttpRequestMessage message = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, target);
             if (postData != null) message.Content = new ByteArrayContent(postData);
             if (headers != null)
             {
