@@ -121,9 +121,30 @@ public class OGCrossSell : BasePlugin {
         TechMgr.Remote.onRemoteConfigRefreshedDelegate += OGCrossSell_OnRemoteConfigRefreshed;
     }
 
+    /// <summary>
+    /// Picks the first app whose ad image is ready, counts an impression (LimitReached at the
+    /// rotation limit) and reports the popup; the cross and tick buttons then act on that app.
+    /// </summary>
     public bool ShowFullAd()
     {
-		return false;
+        if (!OGKey.EnableAllTech || !OGKey.EnableOGCrossSell || !initCompleted || db.isDisableFullAd) {
+            return false;
+        }
+        CsApp csApp = LoadCachedImageFromDisk();
+        if (csApp == null) {
+            return false;
+        }
+        selectedCsApp = csApp;
+        csApp.appData.impressionCount++;
+        if (csApp.appData.impressionCount >= csApp.appData.currentRotationLimit) {
+            csApp.appData.status = CsAppStatus.LimitReached;
+        }
+        PerformAdRotationCheck();
+        TechMgr.Datastore.SaveModelToDisk<OGCrossSellDb>();
+        if (onAdPopupDelegate != null) {
+            onAdPopupDelegate.Invoke(csApp.appData.sku);
+        }
+        return true;
     }
 
     public void DisableFullAd()

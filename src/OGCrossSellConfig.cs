@@ -15,12 +15,13 @@ public class OGCrossSellConfig
     public override bool Equals(object obj)
     {
         OGCrossSellConfig other = obj as OGCrossSellConfig;
-        return other != null && ToXml() == other.ToXml();
+        return ReferenceEquals(this, other) || (other != null && ToXml() == other.ToXml());
     }
 
     public override int GetHashCode()
     {
-        return ToXml().GetHashCode();
+        // Not from the XML: XmlSerializer itself hashes the object while writing it.
+        return configVersion;
     }
 
     private string ToXml()

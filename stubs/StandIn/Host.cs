@@ -136,6 +136,15 @@ namespace StandIn
             }
         }
 
+        /// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause to every script.</summary>
+        public static void ApplicationPause(bool paused)
+        {
+            foreach (GameObject go in Engine.objects.ToArray())
+            {
+                if (go.isLive) go.SendMessage("OnApplicationPause", paused);
+            }
+        }
+
         public static bool IsPlaying(ParticleSystem particles)
         {
             return particles.playing;

@@ -20,6 +20,9 @@ namespace Game.Tests
             Host.Reset();
             TechMgr.Datastore.LoadModelsFromDisk();
             TechMgr.Backdoor.Reset();
+            // A new start of the app: the remote config is RemoteConfig's own values again.
+            typeof(TechMgr.Remote).GetField("s_config", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new RemoteConfig());
+            TechMgr.Remote.onRemoteConfigRefreshedDelegate = null;
         }
 
         public virtual void Dispose()
