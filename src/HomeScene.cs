@@ -40,6 +40,11 @@ public class HomeScene : BaseScene
 		TitleText.transform.position = new Vector3(0f, 14f, TitleText.transform.position.z);
 	}
 
+	protected override void OnViewEnable()
+	{
+		StartCoroutine(StartAni());
+	}
+
 	private IEnumerator StartAni()
 	{
 		Debug.Log("HomeScene-------");

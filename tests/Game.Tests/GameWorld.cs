@@ -1,0 +1,149 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Example;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game scene as far as the menus and the play need it, on top of the example's start
+    /// scene. The scene is not in the repository, so its objects are made here: every inspector
+    /// field that the scene would fill gets a plain UI object (or sprite, clip), and the parts the
+    /// code looks up by structure (maps with their buttons, child indexes) are built to match.
+    /// </summary>
+    public sealed class GameWorld
+    {
+        public static readonly int[] MapStarts = { 0, 3, 10, 20, 30, 40, 50, 60, 75, 90 };
+
+        public GameMgr Mgr;
+        public GameScene Scene;
+        public HomeScene Home;
+        public NoBlurCanvus Canvus;
+        public LevelMenu Menu;
+        public CreateLevel Level;
+        public LiqueurCollection Collection;
+        public OptionBoard Options;
+        public Bland Blur;
+
+        public static GameWorld Build(int unlockedLevel = 0)
+        {
+            TechMgr.Datastore.GameDb.UnlockedLevel = unlockedLevel;
+            TechMgr.Datastore.SaveModelToDisk<GameDb>();
+            GameScene.changing = false;
+            GameScene.isInLevelMode = true;
+            GameScene.GameOver = true;
+            GameWorld world = new GameWorld();
+            world.Mgr = StartScene.Build();
+            Fill(world.Mgr.Audios);
+            world.Scene = world.Mgr.TheGameScene.GetComponent<GameScene>();
+            world.Home = Fill(world.Mgr.TheHomeScene.GetComponent<HomeScene>());
+            Transform canvas = world.Scene.gameCanvas[0].transform;
+
+            GameObject camera = Host.Create("MainCamera", canvas);
+            camera.transform.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            world.Blur = camera.AddComponent<Bland>();
+            world.Blur.shader = new Shader();
+            world.Blur.enabled = false;
+
+            // Active from the start, so its Start has kept the map layout before the home screen opens a map.
+            world.Menu = Fill(Host.Create("LevelMenu", world.Scene.transform.parent).AddComponent<LevelMenu>());
+            GameObject[] maps = new GameObject[9];
+            for (int i = 0; i < 9; i++)
+            {
+                maps[i] = Host.Create("Map" + i, canvas, false);
+                MapGroup group = maps[i].AddComponent<MapGroup>();
+                group.thisGroupNumber = MapStarts[i];
+                group.GroupId = i;
+                group.ButtonGroup = Host.Create("Buttons", maps[i].transform);
+                group.Buttons = Enumerable.Range(0, MapStarts[i + 1] - MapStarts[i]).Select(z => Ui("Level" + z, group.ButtonGroup.transform)).ToArray();
+            }
+            world.Scene.maps = maps;
+            world.Scene.LevelButtonGroup = maps;
+            world.Scene.ShootButton = Ui("ShootButton", canvas);
+            world.Scene.ShootButton.AddComponent<UnityEngine.EventSystems.EventTrigger>();
+            Fill(world.Scene);
+
+            world.Collection = Host.Create("CollectionBoard", canvas).AddComponent<LiqueurCollection>();
+            Children(world.Collection.transform, 1);
+            world.Collection.CollectionBoard = world.Collection.gameObject;
+            Fill(world.Collection);
+
+            world.Options = Host.Create("OptionBoard", canvas).AddComponent<OptionBoard>();
+            Children(world.Options.transform, 14, 8);
+            Fill(world.Options);
+
+            GameObject ring = Host.Prefab("EffectLineRing");
+            EffecttRing effect = ring.AddComponent<EffecttRing>();
+            effect.EffctionLine = new[] { Ui("Line0", ring.transform), Ui("Line1", ring.transform) };
+            foreach (GameObject line in effect.EffctionLine) line.AddComponent<EffectBar>();
+            effect.Check = Ui("Check", ring.transform);
+            Host.Create("EffectlineCreater", canvas).AddComponent<EffectlineCreater>().EffectLineRing = ring;
+
+            world.Canvus = Host.Create("NoBlurCanvus", canvas).AddComponent<NoBlurCanvus>();
+            Children(world.Canvus.transform, 7, 4, 1);
+            world.Canvus.TapText = world.Canvus.transform.GetChild(4).gameObject;
+            world.Canvus.MainCamera = camera.GetComponent<Camera>();
+            world.Canvus.PostCardSprite = Enumerable.Range(0, 9).Select(i => Sprite.Create(new Texture2D(8, 4, TextureFormat.RGB24, false), new Rect(0, 0, 8, 4), Vector2.zero)).ToArray();
+            Fill(world.Canvus);
+            foreach (GameObject arrow in world.Canvus.LeftRightButton) arrow.SetActive(false);
+
+            world.Level = Fill(Host.Create("CreateLevel", world.Scene.CreateLevelPoint.transform).AddComponent<CreateLevel>());
+            return world;
+        }
+
+        /// <summary>A UI object as the scene's are: image, text, button, shadow, scroll view and particles, with one child.</summary>
+        public static GameObject Ui(string name, Transform parent, bool withChild = true)
+        {
+            GameObject go = Host.Create(name, parent);
+            go.AddComponent<Image>();
+            go.AddComponent<Text>();
+            go.AddComponent<Button>();
+            go.AddComponent<Shadow>();
+            go.AddComponent<ScrollRect>();
+            go.AddComponent<ParticleSystem>();
+            if (withChild) Ui(name + "Child", go.transform, false);
+            return go;
+        }
+
+        /// <summary>Children by index, as a prefab's hierarchy has them: counts per level.</summary>
+        public static void Children(Transform parent, params int[] counts)
+        {
+            for (int i = 0; i < counts[0]; i++)
+            {
+                GameObject child = Ui(parent.name + "." + i, parent, false);
+                if (counts.Length > 1) Children(child.transform, counts.Skip(1).ToArray());
+            }
+        }
+
+        /// <summary>Gives every empty inspector field of these kinds an object, as the scene would.</summary>
+        public static T Fill<T>(T component) where T : MonoBehaviour
+        {
+            for (Type type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!field.IsPublic && !field.IsDefined(typeof(SerializeField))) continue;
+                    object value = field.GetValue(component);
+                    if (value != null && !(value is Array empty && empty.Length == 0)) continue;
+                    string name = component.name + "." + field.Name;
+                    if (field.FieldType == typeof(GameObject)) field.SetValue(component, Ui(name, component.transform));
+                    else if (field.FieldType == typeof(GameObject[])) field.SetValue(component, Enumerable.Range(0, 9).Select(i => Ui(name + i, component.transform)).ToArray());
+                    else if (field.FieldType == typeof(Sprite)) field.SetValue(component, NewSprite());
+                    else if (field.FieldType == typeof(Sprite[])) field.SetValue(component, Enumerable.Range(0, 9).Select(i => NewSprite()).ToArray());
+                    else if (field.FieldType == typeof(AudioClip)) field.SetValue(component, new AudioClip(field.Name));
+                    else if (field.FieldType == typeof(AudioClip[])) field.SetValue(component, Enumerable.Range(0, 9).Select(i => new AudioClip(field.Name + i)).ToArray());
+                }
+            }
+            return component;
+        }
+
+        static Sprite NewSprite()
+        {
+            return Sprite.Create(new Texture2D(4, 4, TextureFormat.RGB24, false), new Rect(0, 0, 4, 4), Vector2.zero);
+        }
+    }
+}
