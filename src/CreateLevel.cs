@@ -261,6 +261,8 @@ public class CreateLevel : MonoBehaviour
 		// always receive it together.
 		GameScene.instance.BGPanel.GetComponent<Image>().color = Tuner.UIColors[TechMgr.Datastore.GameDb.targetMapID][12];
 		GameScene.instance.FadeImage.GetComponent<Image>().color = Tuner.UIColors[TechMgr.Datastore.GameDb.targetMapID][12];
+		// The level's cup timings are set before its cups are made, since they read them.
+		Tuner.instance.CupSpeed();
 		// The new level is parented under this object. The old one is destroyed only after the
 		// level block covers the screen.
 		CurrentLevel = UnityEngine.Object.Instantiate(ModelLevel, base.transform);

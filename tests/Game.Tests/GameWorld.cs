@@ -35,6 +35,11 @@ namespace Game.Tests
             GameScene.changing = false;
             GameScene.isInLevelMode = true;
             GameScene.GameOver = true;
+            GameScene.oneStageAttempNumber = 0;
+            GameScene.oneStageAnyliticsAttempNumber = 0;
+            GameScene.straightWinNumber = 0;
+            GameScene.addUpAttempNumber = 0;
+            CreateLevel.ifLevelUpStall = false;
             GameWorld world = new GameWorld();
             world.Mgr = StartScene.Build();
             Fill(world.Mgr.Audios);
@@ -91,8 +96,87 @@ namespace Game.Tests
             Fill(world.Canvus);
             foreach (GameObject arrow in world.Canvus.LeftRightButton) arrow.SetActive(false);
 
-            world.Level = Fill(Host.Create("CreateLevel", world.Scene.CreateLevelPoint.transform).AddComponent<CreateLevel>());
+            world.Level = Host.Create("CreateLevel", world.Scene.CreateLevelPoint.transform).AddComponent<CreateLevel>();
+            world.Level.ModelLevel = ModelLevel();
+            world.Level.FloorPrefab = Enumerable.Range(0, 9).Select(kind => FloorPrefab(kind, kind)).ToArray();
+            world.Level.CocktailFloorPrefab = Enumerable.Range(0, 9).Select(type => FloorPrefab(1, type)).ToArray();
+            world.Level.WindZone = new[] { WindZone(true), WindZone(false) };
+            Fill(world.Level);
             return world;
+        }
+
+        /// <summary>
+        /// The level prefab: the world that moves down as the ball climbs, with the floor builder
+        /// and the ball in it, and the level's colouring and darkness parts.
+        /// </summary>
+        static GameObject ModelLevel()
+        {
+            GameObject level = Host.Prefab("ModelLevel");
+            level.AddComponent<CupColor>();
+            Fill(level.AddComponent<DarkAreaBar>());
+            GameObject world = Host.Create("World", level.transform);
+            BuildFloors builder = Fill(Host.Create("Builder", world.transform).AddComponent<BuildFloors>());
+            GameObject ball = Host.Create("GlassBall", world.transform);
+            ball.transform.tag = "GlassBall";
+            ball.AddComponent<Rigidbody2D>();
+            ball.AddComponent<CircleCollider2D>();
+            GlassBall glass = ball.AddComponent<GlassBall>();
+            glass.World = world;
+            glass.Hand = Ui("Hand", level.transform);
+            glass.Hand.AddComponent<HandSmoke>().Smoke = glass.Hand.GetComponent<ParticleSystem>();
+            glass.EffectBar = new[] { Ui("Bar", ball.transform) };
+            glass.EffectBar[0].AddComponent<EffectBar>();
+            Fill(glass);
+            builder.TheGlassBall = ball;
+            return level;
+        }
+
+        /// <summary>
+        /// A floor prefab of one kind, as FloorType indexes them: 0 the first cup, 1 the top cup,
+        /// 2 basic, 3 narrow, 4 fast, 5 tilted, 6 high (two floors), 7 moving, 8 blocked.
+        /// </summary>
+        static GameObject FloorPrefab(int kind, int cocktailType)
+        {
+            GameObject floor = Host.Prefab("Floor" + kind);
+            FloorData data = floor.AddComponent<FloorData>();
+            data.cupType = kind;
+            data.Cup = Host.Create("Cup", floor.transform);
+            data.Cup.transform.tag = "Cup";
+            ((RectTransform)data.Cup.transform).sizeDelta = new Vector2(200f, 200f);
+            GameObject bottom = Host.Create("Bottom", data.Cup.transform);
+            bottom.transform.tag = kind == 0 ? "FirstCupButtom" : kind == 1 ? "TopCupButtom" : "CupButtom";
+            bottom.AddComponent<BoxCollider2D>();
+            GameObject floorObject = Ui("FloorObject", floor.transform);
+            floorObject.transform.tag = "Floor";
+            floorObject.AddComponent<BoxCollider2D>();
+            Floor floorPart = floorObject.AddComponent<Floor>();
+            floorPart.CupCollidersBox = new[] { Ui("EdgeBox", data.Cup.transform) };
+            floorPart.CupCollidersBox[0].AddComponent<BoxCollider2D>();
+            floorPart.CupCollidersCircle = new[] { Ui("EdgeCircle", data.Cup.transform) };
+            floorPart.CupCollidersCircle[0].AddComponent<CircleCollider2D>();
+            Fill(floorPart);
+            if (kind == 7) data.Cup.AddComponent<MovingCup>();
+            PlayerCup cup = data.Cup.AddComponent<PlayerCup>();
+            cup.Floor = floorObject;
+            cup.ifFirst = kind == 0;
+            cup.ifNarrow = kind == 3;
+            cup.ifFast = kind == 4;
+            cup.ifTilt = kind == 5;
+            cup.ifHigh = kind == 6;
+            cup.ifBlock = kind == 8;
+            Fill(cup);
+            if (kind == 1) Fill(data.Cup.AddComponent<TopAni>()).CocktailType = cocktailType;
+            data.FloorText = Ui("FloorText", floor.transform).GetComponent<Text>();
+            Fill(data);
+            return floor;
+        }
+
+        static GameObject WindZone(bool toLeft)
+        {
+            GameObject zone = Host.Prefab(toLeft ? "WindLeft" : "WindRight");
+            zone.AddComponent<BoxCollider2D>().isTrigger = true;
+            zone.AddComponent<WindZoneScript>().toLeft = toLeft;
+            return zone;
         }
 
         /// <summary>A UI object as the scene's are: image, text, button, shadow, scroll view and particles, with one child.</summary>
