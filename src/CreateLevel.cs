@@ -559,6 +559,7 @@ public class CreateLevel : MonoBehaviour
 		});
 		LeanTween.alpha(NoBlurCanvus.instance.BlandBoard.GetComponent<RectTransform>(), 0.7f, 0.2f).setEase(LeanTweenType.easeInOutSine);
 		NoBlurCanvus.instance.ReviveGroup.SetActive(true);
+		GameScene.instance.SceneStatus = GameScene.StayInScene.Revive;
 		NoBlurCanvus.instance.ReviveBeerPart[0].transform.GetComponent<Image>().fillAmount = 1f;
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveText, 1f, 0.7f).setEase(LeanTweenType.easeOutElastic);
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveBeer, 1f, 0.7f).setEase(LeanTweenType.easeOutElastic);
@@ -616,6 +617,7 @@ public class CreateLevel : MonoBehaviour
 		});
 		LeanTween.alpha(NoBlurCanvus.instance.BlandBoard.GetComponent<RectTransform>(), 0.7f, 0.2f).setEase(LeanTweenType.easeInOutSine);
 		NoBlurCanvus.instance.ReviveGroup.SetActive(true);
+		GameScene.instance.SceneStatus = GameScene.StayInScene.Revive;
 		NoBlurCanvus.instance.ReviveBeerPart[0].transform.GetComponent<Image>().fillAmount = 1f;
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveText, 1f, 0.7f).setEase(LeanTweenType.easeOutElastic);
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveBeer, 1f, 0.7f).setEase(LeanTweenType.easeOutElastic);
@@ -662,6 +664,7 @@ public class CreateLevel : MonoBehaviour
 	public IEnumerator reviveAni()
 	{
 		GameScene.changing = true;
+		GameScene.instance.SceneStatus = GameScene.StayInScene.Game;
 		yield return new WaitForEndOfFrame();
 		LeanTween.cancel(NoBlurCanvus.instance.ReviveText);
 		LeanTween.cancel(NoBlurCanvus.instance.ReviveBeer);
@@ -756,6 +759,7 @@ public class CreateLevel : MonoBehaviour
 	public IEnumerator fallReviveAni()
 	{
 		GameScene.changing = true;
+		GameScene.instance.SceneStatus = GameScene.StayInScene.Game;
 		yield return new WaitForEndOfFrame();
 		LeanTween.cancel(NoBlurCanvus.instance.ReviveText);
 		LeanTween.cancel(NoBlurCanvus.instance.ReviveBeer);
@@ -865,6 +869,7 @@ public class CreateLevel : MonoBehaviour
 	private IEnumerator noReviveAni()
 	{
 		GameScene.changing = true;
+		GameScene.instance.SceneStatus = GameScene.StayInScene.Game;
 		LeanTween.cancel(NoBlurCanvus.instance.ReviveText);
 		LeanTween.cancel(NoBlurCanvus.instance.ReviveBeer);
 		LeanTween.cancel(NoBlurCanvus.instance.ReviveButton);

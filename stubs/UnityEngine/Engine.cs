@@ -389,12 +389,7 @@ namespace UnityEngine
             inFrame = true;
             Input.BeginFrame();
             List<MonoBehaviour> scripts = LiveScripts();
-            foreach (MonoBehaviour mb in scripts)
-            {
-                if (mb.started || !mb.gameObject.isLive || !mb.m_enabled || mb.destroyed) continue;
-                mb.started = true;
-                Invoke(mb, "Start", null);
-            }
+            RunStarts(scripts);
             foreach (MonoBehaviour mb in scripts)
             {
                 if (mb.started && mb.gameObject.isLive && mb.m_enabled && !mb.destroyed) Invoke(mb, "Update", null);
@@ -409,12 +404,24 @@ namespace UnityEngine
                     if (mb.m_enabled && !mb.destroyed) Invoke(mb, "OnRenderImage", new object[] { source, null });
                 }
             }
+            // Scripts made or switched on during this frame start before its end, as in Unity.
+            RunStarts(LiveScripts());
             inEndOfFrame = true;
             RunCoroutines(true);
             FlushDestroys();
             inEndOfFrame = false;
             inFrame = false;
             Input.EndFrame();
+        }
+
+        static void RunStarts(List<MonoBehaviour> scripts)
+        {
+            foreach (MonoBehaviour mb in scripts)
+            {
+                if (mb.started || !mb.gameObject.isLive || !mb.m_enabled || mb.destroyed) continue;
+                mb.started = true;
+                Invoke(mb, "Start", null);
+            }
         }
 
         static List<MonoBehaviour> LiveScripts()

@@ -102,6 +102,7 @@ namespace Game.Tests
             world.Level.CocktailFloorPrefab = Enumerable.Range(0, 9).Select(type => FloorPrefab(1, type)).ToArray();
             world.Level.WindZone = new[] { WindZone(true), WindZone(false) };
             Fill(world.Level);
+            foreach (GameObject bar in world.Level.BossEffectBar.Concat(world.Level.BossCup1EffectBar).Concat(world.Level.BossCup2EffectBar)) bar.AddComponent<EffectBar>();
             return world;
         }
 

@@ -124,5 +124,155 @@ namespace Game.Tests
             Assert.Equal(GameScene.StayInScene.JohnOrFB, world.Scene.SceneStatus);
             Assert.True(world.Canvus.JohnBoard.activeSelf);
         }
+    
+        /// <summary>Punched up from the current cup and landed in each of these, in order.</summary>
+        void Climb(int from, int to)
+        {
+            for (int i = from; i <= to; i++)
+            {
+                Shoot();
+                Land(Cup(i));
+            }
+        }
+
+        /// <summary>Punched up, the ball misses the next cup and falls on its floor.</summary>
+        void HitTheFloor()
+        {
+            Shoot();
+            GameObject next = Cup(BuildFloors.instance.cupList.IndexOf(GlassBall.instance.TheCup) + 1);
+            GlassBall.instance.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(next.GetComponent<PlayerCup>().Floor));
+        }
+
+        [Fact]
+        public void Hitting_a_floor_greys_the_cups_records_the_loss_and_rebuilds_the_level()
+        {
+            Enter(0, 0);
+            Land(Cup(0));
+            GameObject oldLevel = CreateLevel.CurrentLevel;
+            int tries = GameScene.oneStageAttempNumber;
+            HitTheFloor();
+            Host.Frame();
+            Assert.Equal(new Color(0.09019608f, 0.09019608f, 0.09019608f), world.Scene.BGPanel.GetComponent<Image>().color);
+            Assert.NotEqual(Tuner.UIColors[0][13], Cup(0).GetComponentInParent<FloorData>().FloorImage.GetComponent<Image>().color);
+            Assert.Equal(1, Datastore.GameDb.levelList[0].retryFirstPass);
+            GameDb.retrySession loss = Datastore.GameDb.retrySessionList.Single();
+            Assert.True(loss.isFail);
+            Assert.Equal(GlassBall.nowCupNumber, loss.reachFloorNumber);
+            Host.Frame(3);
+            Assert.Equal("Try : " + (tries + 1), world.Scene.TopTryText.GetComponent<Text>().text);
+
+            Host.Seconds(2f);
+            Assert.True(oldLevel == null);
+            Assert.NotNull(CreateLevel.CurrentLevel);
+            Assert.Equal(4, BuildFloors.instance.cupList.Count);
+            Assert.False(GameScene.GameOver);
+            Land(Cup(0));
+            Assert.True(GlassBall.instance.inCup);
+        }
+
+        [Fact]
+        public void A_loss_high_in_a_later_level_offers_a_revive_and_the_video_reward_puts_the_ball_back()
+        {
+            Enter(5, 5);
+            TechMgr.Ad.LoadVideo();
+            Land(Cup(0));
+            Climb(1, 3);
+            Assert.True(Cup(3).GetComponent<MovingCup>().Stop);
+            GameObject cup = GlassBall.instance.TheCup;
+            HitTheFloor();
+            Host.Seconds(1.5f);
+            Assert.True(world.Canvus.ReviveGroup.activeSelf);
+            Assert.True(GameScene.GameOver);
+
+            world.Level.reviveButton();
+            Host.Seconds(2.5f);
+            Assert.Equal(1, Datastore.GameDb.reviveCount);
+            Assert.False(world.Canvus.ReviveGroup.activeSelf);
+            Assert.True(GlassBall.instance.inCup);
+            Assert.Same(cup, GlassBall.instance.TheCup);
+            Assert.False(GameScene.GameOver);
+            Assert.Empty(Datastore.GameDb.retrySessionList);
+        }
+
+        [Fact]
+        public void Declining_the_revive_by_button_back_key_or_waiting_ends_as_a_loss()
+        {
+            foreach (System.Action decline in new System.Action[] { () => world.Level.noReviveButton(), () => Host.PressKey(KeyCode.Escape), () => Host.Seconds(11f) })
+            {
+                Host.Reset();
+                Datastore.LoadModelsFromDisk();
+                Enter(5, 5);
+                TechMgr.Ad.LoadVideo();
+                Land(Cup(0));
+                Climb(1, 3);
+                HitTheFloor();
+                Host.Seconds(1.5f);
+                Assert.True(world.Canvus.ReviveGroup.activeSelf);
+                int losses = Datastore.GameDb.retrySessionList.Count;
+                Assert.Equal(GameScene.StayInScene.Revive, world.Scene.SceneStatus);
+                decline();
+                Host.Seconds(2f);
+                Assert.Equal(losses + 1, Datastore.GameDb.retrySessionList.Count);
+                Assert.True(Datastore.GameDb.retrySessionList.Last().isFail);
+                Assert.False(world.Canvus.ReviveGroup.activeSelf);
+                Assert.Equal(GameScene.StayInScene.Game, world.Scene.SceneStatus);
+            }
+        }
+
+        [Fact]
+        public void Winning_the_first_boss_opens_its_cocktail_then_the_map_pass_unlocks_the_next_map()
+        {
+            Enter(2, 2);
+            Assert.Equal("#01", world.Scene.BossBannerObj[3].GetComponent<Text>().text);
+            Assert.True(world.Scene.BossLevelUIGroup.activeSelf);
+            Assert.Same(world.Mgr.Audios.BossBGM, world.Mgr.Audios.AudioSources[0].clip);
+            Land(Cup(0));
+            Climb(1, 6);
+            Assert.Equal(1, Datastore.GameDb.LiqueurOpen[0]);
+            Host.Seconds(6f);
+            Assert.Equal(GameScene.StayInScene.JohnOrFB, world.Scene.SceneStatus);
+            Assert.True(world.Canvus.FakeFloor.activeSelf);
+
+            world.Canvus.closeJohnOrFB();
+            Host.Seconds(8f);
+            Assert.Equal(3, Datastore.GameDb.UnlockedLevel);
+            Assert.Equal(1, Datastore.GameDb.targetMapID);
+            Assert.True(world.Scene.maps[1].activeSelf);
+            Assert.Equal(GameScene.StayInScene.Map, world.Scene.SceneStatus);
+        }
+
+        [Fact]
+        public void Leaving_a_level_goes_back_to_the_map_with_map_music_and_asks_for_an_interstitial()
+        {
+            Enter(0, 0);
+            Land(Cup(0));
+            world.Scene.GoMenuOrHome();
+            Host.Seconds(2f);
+            Assert.Equal(GameScene.StayInScene.Map, world.Scene.SceneStatus);
+            Assert.True(GameScene.inMap);
+            Assert.Same(world.Mgr.Audios.MapBGM, world.Mgr.Audios.AudioSources[0].clip);
+            Assert.True(world.Mgr.Audios.AudioSources[0].isPlaying);
+            Assert.True(TechMgr.Ad.HasInterstitial());
+            Assert.True(CreateLevel.CurrentLevel == null);
+        }
+
+        [Fact]
+        public void The_cheat_buttons_win_and_lose_the_level_as_play_does()
+        {
+            Enter(5, 5);
+            world.Level.FastWin();
+            Host.Seconds(4f);
+            Assert.Equal(6, Datastore.GameDb.GameLevel);
+            Assert.Equal(6, Datastore.GameDb.UnlockedLevel);
+            Assert.Equal("关卡 : 7", world.Scene.TopLevelText.GetComponent<Text>().text);
+
+            GameObject level = CreateLevel.CurrentLevel;
+            int tries = GameScene.oneStageAttempNumber;
+            world.Level.FastLose();
+            Host.Seconds(1f);
+            Assert.Equal("Try : " + (tries + 1), world.Scene.TopTryText.GetComponent<Text>().text);
+            Assert.True(level == null);
+            Assert.Equal(6, Datastore.GameDb.GameLevel);
+        }
     }
 }
