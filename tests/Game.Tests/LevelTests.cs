@@ -274,5 +274,31 @@ namespace Game.Tests
             Assert.True(level == null);
             Assert.Equal(6, Datastore.GameDb.GameLevel);
         }
+    
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        [InlineData(3)]
+        [InlineData(4)]
+        [InlineData(5)]
+        [InlineData(6)]
+        [InlineData(7)]
+        [InlineData(8)]
+        public void Each_boss_cocktail_plays_its_routine_to_the_end(int map)
+        {
+            int boss = Datastore.GameDb.BossPlace[map];
+            Enter(boss, boss);
+            Land(Cup(0));
+            for (int i = 1; BuildFloors.instance.cupList[i - 1].GetComponent<TopAni>() == null; i++)
+            {
+                Shoot();
+                Land(Cup(i));
+            }
+            Assert.Equal(map, GlassBall.instance.TheCup.GetComponent<TopAni>().CocktailType);
+            Assert.Equal(1, Datastore.GameDb.LiqueurOpen[map]);
+            Host.Seconds(15f);
+            Assert.Equal(System.Math.Min(boss + 1, 89), Datastore.GameDb.UnlockedLevel);
+            Assert.False(GameScene.changing);
+        }
     }
 }
