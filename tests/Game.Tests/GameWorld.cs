@@ -27,6 +27,7 @@ namespace Game.Tests
         public LiqueurCollection Collection;
         public OptionBoard Options;
         public Bland Blur;
+        public CreateLevelInfinity Endless;
 
         public static GameWorld Build(int unlockedLevel = 0)
         {
@@ -70,6 +71,12 @@ namespace Game.Tests
             world.Scene.LevelButtonGroup = maps;
             world.Scene.ShootButton = Ui("ShootButton", canvas);
             world.Scene.ShootButton.AddComponent<UnityEngine.EventSystems.EventTrigger>();
+            world.Scene.CreateEndlessPoint = Host.Create("CreateEndlessPoint", canvas, false);
+            world.Endless = world.Scene.CreateEndlessPoint.AddComponent<CreateLevelInfinity>();
+            world.Endless.InfinityLevel = InfinityLevel();
+            world.Endless.FloorPrefab = Enumerable.Range(0, 9).Select(kind => FloorPrefab(kind, kind)).ToArray();
+            world.Endless.CocktailFloorPrefab = Enumerable.Range(0, 9).Select(type => FloorPrefab(1, type)).ToArray();
+            Fill(world.Endless);
             Fill(world.Scene);
 
             world.Collection = Host.Create("CollectionBoard", canvas).AddComponent<LiqueurCollection>();
@@ -128,8 +135,54 @@ namespace Game.Tests
             glass.EffectBar = new[] { Ui("Bar", ball.transform) };
             glass.EffectBar[0].AddComponent<EffectBar>();
             Fill(glass);
+            glass.TheCup = null;
             builder.TheGlassBall = ball;
             return level;
+        }
+
+        /// <summary>
+        /// The endless level prefab: its world with the builder (and the rocket and balloon it
+        /// places) and the ball.
+        /// </summary>
+        static GameObject InfinityLevel()
+        {
+            GameObject level = Host.Prefab("InfinityLevel");
+            level.AddComponent<CupColorInfinity>();
+            Fill(level.AddComponent<DarkAreaBar>());
+            GameObject world = Host.Create("World", level.transform);
+            GameObject ball = Host.Create("GlassBall", world.transform);
+            ball.transform.tag = "GlassBall";
+            ball.AddComponent<Rigidbody2D>();
+            ball.AddComponent<CircleCollider2D>();
+            GlassBallInfinity glass = ball.AddComponent<GlassBallInfinity>();
+            glass.World = world;
+            glass.Hand = Ui("Hand", level.transform);
+            glass.Hand.AddComponent<HandSmoke>().Smoke = glass.Hand.GetComponent<ParticleSystem>();
+            glass.EffectBar = new[] { Ui("Bar", ball.transform) };
+            glass.EffectBar[0].AddComponent<EffectBar>();
+            Fill(glass);
+            glass.TheCup = null;
+            BuildInfinity builder = Host.Create("Builder", world.transform).AddComponent<BuildInfinity>();
+            builder.GlassBall = ball;
+            builder.Rocket = Carrier<Rocket>("Rocket");
+            builder.Spring = Carrier<Spring>("Spring");
+            Fill(builder);
+            return level;
+        }
+
+        /// <summary>A rocket or balloon prefab: the carrier sits on a child, with its collider and bars.</summary>
+        static GameObject Carrier<T>(string name) where T : MonoBehaviour
+        {
+            GameObject prefab = Host.Prefab(name);
+            GameObject body = Ui(name + "Body", prefab.transform);
+            body.transform.tag = name;
+            body.AddComponent<CircleCollider2D>().isTrigger = true;
+            T carrier = body.AddComponent<T>();
+            if (carrier is Rocket rocket) rocket.Smoke = body.GetComponent<ParticleSystem>();
+            Fill(carrier);
+            foreach (GameObject bar in (GameObject[])typeof(T).GetField("EffectBar").GetValue(carrier)) bar.AddComponent<EffectBar>();
+            typeof(T).GetField("TheCup").SetValue(carrier, null);
+            return prefab;
         }
 
         /// <summary>
@@ -166,6 +219,8 @@ namespace Game.Tests
             cup.ifHigh = kind == 6;
             cup.ifBlock = kind == 8;
             Fill(cup);
+            cup.CupRocket = null;
+            cup.CupSpring = null;
             if (kind == 1) Fill(data.Cup.AddComponent<TopAni>()).CocktailType = cocktailType;
             data.FloorText = Ui("FloorText", floor.transform).GetComponent<Text>();
             Fill(data);
