@@ -27,14 +27,12 @@ namespace Game.Tests
 
         static void Land(GameObject cup, float seconds = 0.5f)
         {
-            GlassBallInfinity.instance.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(cup.GetComponentsInChildren<Transform>().First(part => part.tag.EndsWith("Buttom")).gameObject));
-            Host.Seconds(seconds);
+            GameWorld.Land(GlassBallInfinity.instance, cup, seconds);
         }
 
         void Shoot()
         {
-            Host.PointerDown(world.Scene.ShootButton.GetComponent<EventTrigger>());
-            Host.Seconds(0.3f);
+            world.Shoot(0.3f);
         }
 
         static GameObject Cup(int index)
@@ -58,8 +56,7 @@ namespace Game.Tests
         /// <summary>Punched up from the current cup into the next one, quickly, as a player chaining combos does.</summary>
         void Climb()
         {
-            Host.PointerDown(world.Scene.ShootButton.GetComponent<EventTrigger>());
-            Host.Seconds(0.15f);
+            world.Shoot(0.15f);
             Land(Cup(BuildInfinity.instance.cupList.IndexOf(GlassBallInfinity.instance.TheCup) + 1), 0.05f);
         }
 
@@ -144,8 +141,7 @@ namespace Game.Tests
             Climb();
             Climb();
             Shoot();
-            GlassBallInfinity.instance.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(Cup(3).GetComponent<PlayerCup>().Floor));
-            Host.Seconds(1f);
+            GameWorld.Hit(GlassBallInfinity.instance, Cup(3).GetComponent<PlayerCup>().Floor, 1f);
             Assert.Equal("<size= 420>2</size>", world.Endless.GameOverPoint.GetComponent<Text>().text);
             Assert.Equal("BEST: 2", world.Endless.HighPoint.GetComponent<Text>().text);
             Assert.True(world.Endless.ResultButton.activeSelf);
@@ -164,8 +160,7 @@ namespace Game.Tests
             Assert.Equal(1, GlassBallInfinity.extraLife);
             Host.Seconds(0.5f);
             Shoot();
-            ball.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(Cup(BuildInfinity.instance.cupList.IndexOf(ball.TheCup) + 1).GetComponent<PlayerCup>().Floor));
-            Host.Seconds(3f);
+            GameWorld.Hit(ball, Cup(BuildInfinity.instance.cupList.IndexOf(ball.TheCup) + 1).GetComponent<PlayerCup>().Floor, 3f);
             Assert.Equal(0, GlassBallInfinity.extraLife);
             Assert.True(ball.inCup);
             Assert.False(GameScene.GameOver);

@@ -124,18 +124,7 @@ namespace Game.Tests
             Fill(level.AddComponent<DarkAreaBar>());
             GameObject world = Host.Create("World", level.transform);
             BuildFloors builder = Fill(Host.Create("Builder", world.transform).AddComponent<BuildFloors>());
-            GameObject ball = Host.Create("GlassBall", world.transform);
-            ball.transform.tag = "GlassBall";
-            ball.AddComponent<Rigidbody2D>();
-            ball.AddComponent<CircleCollider2D>();
-            GlassBall glass = ball.AddComponent<GlassBall>();
-            glass.World = world;
-            glass.Hand = Ui("Hand", level.transform);
-            glass.Hand.AddComponent<HandSmoke>().Smoke = glass.Hand.GetComponent<ParticleSystem>();
-            glass.EffectBar = new[] { Ui("Bar", ball.transform) };
-            glass.EffectBar[0].AddComponent<EffectBar>();
-            Fill(glass);
-            glass.TheCup = null;
+            GameObject ball = Ball<GlassBall>(level, world).gameObject;
             builder.TheGlassBall = ball;
             return level;
         }
@@ -150,24 +139,53 @@ namespace Game.Tests
             level.AddComponent<CupColorInfinity>();
             Fill(level.AddComponent<DarkAreaBar>());
             GameObject world = Host.Create("World", level.transform);
-            GameObject ball = Host.Create("GlassBall", world.transform);
-            ball.transform.tag = "GlassBall";
-            ball.AddComponent<Rigidbody2D>();
-            ball.AddComponent<CircleCollider2D>();
-            GlassBallInfinity glass = ball.AddComponent<GlassBallInfinity>();
-            glass.World = world;
-            glass.Hand = Ui("Hand", level.transform);
-            glass.Hand.AddComponent<HandSmoke>().Smoke = glass.Hand.GetComponent<ParticleSystem>();
-            glass.EffectBar = new[] { Ui("Bar", ball.transform) };
-            glass.EffectBar[0].AddComponent<EffectBar>();
-            Fill(glass);
-            glass.TheCup = null;
+            GameObject ball = Ball<GlassBallInfinity>(level, world).gameObject;
             BuildInfinity builder = Host.Create("Builder", world.transform).AddComponent<BuildInfinity>();
             builder.GlassBall = ball;
             builder.Rocket = Carrier<Rocket>("Rocket");
             builder.Spring = Carrier<Spring>("Spring");
             Fill(builder);
             return level;
+        }
+
+        /// <summary>The ball, with its physics parts, the punching hand and its bars.</summary>
+        static T Ball<T>(GameObject level, GameObject world) where T : MonoBehaviour
+        {
+            GameObject ball = Host.Create("GlassBall", world.transform);
+            ball.transform.tag = "GlassBall";
+            ball.AddComponent<Rigidbody2D>();
+            ball.AddComponent<CircleCollider2D>();
+            T glass = ball.AddComponent<T>();
+            GameObject hand = Ui("Hand", level.transform);
+            hand.AddComponent<HandSmoke>().Smoke = hand.GetComponent<ParticleSystem>();
+            GameObject bar = Ui("Bar", ball.transform);
+            bar.AddComponent<EffectBar>();
+            typeof(T).GetField("World").SetValue(glass, world);
+            typeof(T).GetField("Hand").SetValue(glass, hand);
+            typeof(T).GetField("EffectBar").SetValue(glass, new[] { bar });
+            Fill(glass);
+            typeof(T).GetField("TheCup").SetValue(glass, null);
+            return glass;
+        }
+
+        /// <summary>What physics delivers when the ball falls on this object.</summary>
+        public static void Hit(MonoBehaviour ball, GameObject target, float seconds = 0.5f)
+        {
+            ball.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(target));
+            Host.Seconds(seconds);
+        }
+
+        /// <summary>The ball falls into this cup: it hits the cup's bottom.</summary>
+        public static void Land(MonoBehaviour ball, GameObject cup, float seconds = 0.5f)
+        {
+            Hit(ball, cup.GetComponentsInChildren<Transform>().First(part => part.tag.EndsWith("Buttom")).gameObject, seconds);
+        }
+
+        /// <summary>The shoot button pressed.</summary>
+        public void Shoot(float seconds)
+        {
+            Host.PointerDown(Scene.ShootButton.GetComponent<UnityEngine.EventSystems.EventTrigger>());
+            Host.Seconds(seconds);
         }
 
         /// <summary>A rocket or balloon prefab: the carrier sits on a child, with its collider and bars.</summary>

@@ -24,23 +24,14 @@ namespace Game.Tests
             return GlassBall.instance;
         }
 
-        /// <summary>What physics delivers when the ball falls on this object.</summary>
-        static void Hit(GameObject target)
+        static void Land(GameObject cup)
         {
-            GlassBall.instance.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(target));
-            Host.Seconds(0.5f);
-        }
-
-        /// <summary>The ball falls into this cup: it hits the cup's bottom.</summary>
-        public static void Land(GameObject cup)
-        {
-            Hit(cup.GetComponentsInChildren<Transform>().First(part => part.tag.EndsWith("Buttom")).gameObject);
+            GameWorld.Land(GlassBall.instance, cup);
         }
 
         void Shoot()
         {
-            Host.PointerDown(world.Scene.ShootButton.GetComponent<EventTrigger>());
-            Host.Seconds(0.2f);
+            world.Shoot(0.2f);
         }
 
         static GameObject Cup(int index)
@@ -140,7 +131,7 @@ namespace Game.Tests
         {
             Shoot();
             GameObject next = Cup(BuildFloors.instance.cupList.IndexOf(GlassBall.instance.TheCup) + 1);
-            GlassBall.instance.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(next.GetComponent<PlayerCup>().Floor));
+            GameWorld.Hit(GlassBall.instance, next.GetComponent<PlayerCup>().Floor, 0f);
         }
 
         [Fact]
