@@ -29,7 +29,7 @@ namespace StandIn
         /// <summary>Image paths handed to the device's share sheet.</summary>
         public static List<string> Shares { get { return TechMgr.NativeHelper.shares; } }
 
-        /// <summary>Clears the world, the clock, input and records, for a new run or test.</summary>
+        /// <summary>Clears the world, the clock, input, records and the random sequence, for a new run or test.</summary>
         public static void Reset()
         {
             Engine.Reset();
@@ -43,6 +43,8 @@ namespace StandIn
             OpenedUrls.Clear();
             Blits.Clear();
             QuitRequested = false;
+            // A fixed seed, so a run plays the same way each time.
+            UnityEngine.Random.generator = new System.Random(1);
             TechMgr.Ad.Reset();
             InstalledApps.Clear();
             Shares.Clear();

@@ -23,7 +23,7 @@ namespace Game.Tests
             Host.Frame();
             Assert.Equal(6, Host.Blits.Count);
 
-            Host.Reset();
+            NewRun();
             camera = Host.Create("MainCamera");
             camera.AddComponent<Camera>();
             camera.AddComponent<Bland>().shader = new Shader(false);

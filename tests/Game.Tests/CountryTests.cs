@@ -32,8 +32,7 @@ namespace Game.Tests
 
         void Restart()
         {
-            Host.Reset();
-            Datastore.LoadModelsFromDisk();
+            NewRun();
             StartScene.Build();
             Host.Frame(3);
         }

@@ -88,8 +88,7 @@ namespace Game.Tests
             Assert.Equal(10, limits["appb"]);
             Assert.Equal(3, limits["appa"]);
 
-            Host.Reset();
-            Datastore.LoadModelsFromDisk();
+            NewRun();
             foreach (CsAppData app in Datastore.GetModel<OGCrossSellDb>().appData) app.impressionCount = app.currentRotationLimit;
             Datastore.SaveModelToDisk<OGCrossSellDb>();
             Start();

@@ -33,14 +33,6 @@ namespace Game.Tests
         {
             TechMgr.Datastore.GameDb.UnlockedLevel = unlockedLevel;
             TechMgr.Datastore.SaveModelToDisk<GameDb>();
-            GameScene.changing = false;
-            GameScene.isInLevelMode = true;
-            GameScene.GameOver = true;
-            GameScene.oneStageAttempNumber = 0;
-            GameScene.oneStageAnyliticsAttempNumber = 0;
-            GameScene.straightWinNumber = 0;
-            GameScene.addUpAttempNumber = 0;
-            CreateLevel.ifLevelUpStall = false;
             GameWorld world = new GameWorld();
             world.Mgr = StartScene.Build();
             Fill(world.Mgr.Audios);
@@ -165,6 +157,7 @@ namespace Game.Tests
             typeof(T).GetField("EffectBar").SetValue(glass, new[] { bar });
             Fill(glass);
             typeof(T).GetField("TheCup").SetValue(glass, null);
+            if (glass is GlassBall levelBall) levelBall.LightImage[0].SetActive(false);
             return glass;
         }
 

@@ -20,7 +20,9 @@ namespace Game.Tests
             world.Canvus.CloseHome();
             Host.Seconds(2f);
             Host.Click(world.Scene.maps[Tuner.instance.thisButtonGroup(level)].GetComponent<MapGroup>().Buttons[Tuner.instance.thisButtonNumber(level)].GetComponent<Button>());
-            Host.Seconds(3f);
+            Host.Frame();
+            // The ball is let go at the end of its intro and falls into the first cup.
+            Host.Until(() => !GameScene.GameOver, 5f);
             return GlassBall.instance;
         }
 
@@ -51,12 +53,13 @@ namespace Game.Tests
             Assert.Equal(Tuner.UIColors[1][12], world.Scene.BGPanel.GetComponent<Image>().color);
             Assert.Equal(Tuner.instance.LevelList[4].BasicSpeed, Tuner.PlayerCupTime);
             Assert.Equal(Tuner.instance.LevelList[4].FastCupSpeed, Tuner.PlayerCupFastTime);
-            Assert.False(GameScene.changing);
             Assert.False(GameScene.GameOver);
 
             Land(Cup(0));
             Assert.True(ball.inCup);
             Assert.Same(Cup(0), ball.TheCup);
+            Host.Seconds(1f);
+            Assert.False(GameScene.changing);
         }
 
         [Fact]
@@ -190,8 +193,7 @@ namespace Game.Tests
         {
             foreach (System.Action decline in new System.Action[] { () => world.Level.noReviveButton(), () => Host.PressKey(KeyCode.Escape), () => Host.Seconds(11f) })
             {
-                Host.Reset();
-                Datastore.LoadModelsFromDisk();
+                NewRun();
                 Enter(5, 5);
                 TechMgr.Ad.LoadVideo();
                 Land(Cup(0));
@@ -216,8 +218,9 @@ namespace Game.Tests
             Enter(2, 2);
             Assert.Equal("#01", world.Scene.BossBannerObj[3].GetComponent<Text>().text);
             Assert.True(world.Scene.BossLevelUIGroup.activeSelf);
-            Assert.Same(world.Mgr.Audios.BossBGM, world.Mgr.Audios.AudioSources[0].clip);
             Land(Cup(0));
+            Host.Seconds(1.5f);
+            Assert.Same(world.Mgr.Audios.BossBGM, world.Mgr.Audios.AudioSources[0].clip);
             Climb(1, 6);
             Assert.Equal(1, Datastore.GameDb.LiqueurOpen[0]);
             Host.Seconds(6f);
@@ -290,6 +293,57 @@ namespace Game.Tests
             Host.Seconds(15f);
             Assert.Equal(System.Math.Min(boss + 1, 89), Datastore.GameDb.UnlockedLevel);
             Assert.False(GameScene.changing);
+        }
+    
+        [Fact]
+        public void Wind_pushes_the_ball_a_dark_level_lights_it_and_a_high_cup_lifts_the_tower_two_floors()
+        {
+            GlassBall ball = Enter(36, 36);
+            WindZoneScript wind = BuildFloors.instance.windZoneList.First().GetComponent<WindZoneScript>();
+            Land(Cup(0));
+            Shoot();
+            Vector2 before = ball.GetComponent<Rigidbody2D>().velocity;
+            wind.gameObject.SendMessage("OnTriggerStay2D", ball.GetComponent<CircleCollider2D>());
+            Assert.Equal(before.x + (wind.toLeft ? -0.5f : 0.5f), ball.GetComponent<Rigidbody2D>().velocity.x, 3);
+
+            NewRun();
+            ball = Enter(53, 53);
+            Assert.True(Cup(1).GetComponent<PlayerCup>().levelDarkStartHere);
+            Land(Cup(0));
+            Assert.False(ball.LightImage[0].activeSelf);
+            Shoot();
+            Land(Cup(1));
+            Assert.True(ball.LightImage[0].activeSelf);
+
+            NewRun();
+            ball = Enter(12, 12);
+            Land(Cup(0));
+            Climb(1, 4);
+            Assert.True(ball.TheCup.GetComponent<PlayerCup>().ifHigh);
+            Shoot();
+            Assert.Equal(Tuner.highBallForce, ball.GetComponent<Rigidbody2D>().velocity.y);
+            float worldY = ball.World.transform.position.y;
+            Land(Cup(5));
+            Assert.Equal(worldY - 10.8f, ball.World.transform.position.y, 3);
+        }
+
+        [Fact]
+        public void A_fallable_cups_floor_falls_at_its_sides_and_then_the_cup_drops_the_ball_as_a_loss()
+        {
+            GlassBall ball = Enter(61, 61);
+            Land(Cup(0));
+            Shoot();
+            Land(Cup(1));
+            PlayerCup cup = Cup(1).GetComponent<PlayerCup>();
+            Assert.True(cup.fallable);
+            Floor floor = cup.Floor.GetComponent<Floor>();
+            Assert.True(Host.Until(() => cup.ifLeftFalled && cup.ifRightFalled, 6f));
+            Host.Seconds(0.2f);
+            Assert.True(System.Math.Min(floor.LeftFallFloor.Last().transform.localPosition.y, floor.RightFallFloor.Last().transform.localPosition.y) < -10f);
+
+            Host.Until(() => Datastore.GameDb.retrySessionList.Count == 1, 10f);
+            Assert.True(Datastore.GameDb.retrySessionList.Single().isFail);
+            Assert.Equal(1, Datastore.GameDb.levelList[61].retryFirstPass);
         }
     }
 }

@@ -125,7 +125,7 @@ namespace Game.Tests
             Assert.Equal(1, Datastore.GameDb.swapChangeMap);
 
             world = null;
-            Host.Reset();
+            NewRun();
             OnTheMap(0);
             Assert.False(world.Canvus.LeftRightButton[0].activeSelf);
             Assert.True(world.Canvus.LeftRightButton[1].activeSelf);

@@ -17,12 +17,26 @@ namespace Game.Tests
             SaveFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", SaveFolder);
             Environment.SetEnvironmentVariable("UNITY_HOST_MAP", null);
+            NewRun();
+        }
+
+        /// <summary>A new start of the app on the same device: the world and the statics as a fresh process has them, the saves kept.</summary>
+        protected static void NewRun()
+        {
             Host.Reset();
             TechMgr.Datastore.LoadModelsFromDisk();
             TechMgr.Backdoor.Reset();
             // A new start of the app: the remote config is RemoteConfig's own values again.
             typeof(TechMgr.Remote).GetField("s_config", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new RemoteConfig());
             TechMgr.Remote.onRemoteConfigRefreshedDelegate = null;
+            GameScene.changing = false;
+            GameScene.isInLevelMode = true;
+            GameScene.GameOver = true;
+            GameScene.oneStageAttempNumber = 0;
+            GameScene.oneStageAnyliticsAttempNumber = 0;
+            GameScene.straightWinNumber = 0;
+            GameScene.addUpAttempNumber = 0;
+            CreateLevel.ifLevelUpStall = false;
         }
 
         public virtual void Dispose()
