@@ -131,6 +131,7 @@ namespace Game.Tests
             for (int i = 0; i < Tuner.BossStartAt + 2; i++) Climb();
             PlayerCup boss = BuildInfinity.instance.cupList.Select(cup => cup.GetComponent<PlayerCup>()).First(cup => cup.inBoss);
             Assert.InRange(boss.bossType, 0, Tuner.instance.EndlessList.Count - 1);
+            Assert.True(Datastore.GameDb.createBossCount[boss.bossType] >= 1);
         }
 
         [Fact]
