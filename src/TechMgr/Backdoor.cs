@@ -15,7 +15,7 @@ namespace TechMgr
 
         public static OnBackdoorAuthorized onBackdoorAuthorizedDelegate;
 
-        public static bool IsAuthorized { get; private set; }
+        private static bool s_authorized;
 
         public static bool IsKnobEnabled { get; private set; } = true;
 
@@ -31,11 +31,11 @@ namespace TechMgr
 
         public static void Authorize()
         {
-            if (IsAuthorized)
+            if (s_authorized)
             {
                 return;
             }
-            IsAuthorized = true;
+            s_authorized = true;
             if (onBackdoorAuthorizedDelegate != null)
             {
                 onBackdoorAuthorizedDelegate();
@@ -88,7 +88,7 @@ namespace TechMgr
         public static void Reset()
         {
             s_items.Clear();
-            IsAuthorized = false;
+            s_authorized = false;
             IsKnobEnabled = true;
             Status = string.Empty;
             onBackdoorAuthorizedDelegate = null;

@@ -22,7 +22,7 @@ namespace TechMgr
         /// When the last refresh was asked for; a resume refreshes once
         /// OGRemoteConfigRefreshRateInHours have passed since.
         /// </summary>
-        public static DateTime LastRefreshTime { get; private set; }
+        internal static DateTime LastRefreshTime { get; private set; }
 
         public static RemoteConfig Config
         {

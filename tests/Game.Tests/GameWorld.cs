@@ -94,6 +94,7 @@ namespace Game.Tests
             world.Canvus.PostCardSprite = Enumerable.Range(0, 9).Select(i => Sprite.Create(new Texture2D(8, 4, TextureFormat.RGB24, false), new Rect(0, 0, 8, 4), Vector2.zero)).ToArray();
             Fill(world.Canvus);
             foreach (GameObject arrow in world.Canvus.LeftRightButton) arrow.SetActive(false);
+            world.Canvus.ReviveGroup.SetActive(false);
 
             world.Level = Host.Create("CreateLevel", world.Scene.CreateLevelPoint.transform).AddComponent<CreateLevel>();
             world.Level.ModelLevel = ModelLevel();

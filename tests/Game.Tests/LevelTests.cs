@@ -345,5 +345,25 @@ namespace Game.Tests
             Assert.True(Datastore.GameDb.retrySessionList.Single().isFail);
             Assert.Equal(1, Datastore.GameDb.levelList[61].retryFirstPass);
         }
+    
+        [Fact]
+        public void A_cup_that_falls_with_the_ball_high_in_a_later_level_offers_a_revive_that_puts_the_cup_back()
+        {
+            GlassBall ball = Enter(61, 61);
+            TechMgr.Ad.LoadVideo();
+            Land(Cup(0));
+            Climb(1, 6);
+            GameObject cup = ball.TheCup;
+            Assert.True(Host.Until(() => world.Canvus.ReviveGroup.activeSelf, 10f));
+            Assert.Equal(GameScene.StayInScene.Revive, world.Scene.SceneStatus);
+            Host.Seconds(1.5f);
+
+            world.Level.reviveButton();
+            Host.Seconds(3f);
+            Assert.Same(cup, ball.TheCup);
+            Assert.True(ball.inCup);
+            Assert.False(GameScene.GameOver);
+            Assert.Empty(Datastore.GameDb.retrySessionList);
+        }
     }
 }

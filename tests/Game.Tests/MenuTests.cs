@@ -261,6 +261,11 @@ namespace Game.Tests
             Assert.False(world.Canvus.JohnBoard.activeSelf);
             Assert.Equal(GameScene.StayInScene.Map, world.Scene.SceneStatus);
 
+            world.Canvus.FBPage();
+            world.Canvus.FB();
+            Assert.Equal(2, Datastore.GameDb.clickFB);
+            Assert.Equal(2, Host.OpenedUrls.Count(url => url == "https://www.facebook.com/ExampleGameStudio/"));
+
             world.Canvus.Share();
             string screenshot = Path.Combine(SaveFolder, "Screenshot.png");
             Assert.Equal(world.Canvus.PostCardSprite[1].texture.EncodeToPNG(), File.ReadAllBytes(screenshot));
