@@ -106,11 +106,6 @@ namespace StandIn
             screenHeight = height;
         }
 
-        public static void SetPlayerPref(string key, string value)
-        {
-            PlayerPrefs.strings[key] = value;
-        }
-
         /// <summary>The key is down during the next frame.</summary>
         public static void PressKey(KeyCode key)
         {
@@ -145,21 +140,6 @@ namespace StandIn
             {
                 if (go.isLive) go.SendMessage("OnApplicationPause", paused);
             }
-        }
-
-        public static bool IsPlaying(ParticleSystem particles)
-        {
-            return particles.playing;
-        }
-
-        public static bool IsActiveInHierarchy(GameObject go)
-        {
-            return go.activeInHierarchy;
-        }
-
-        public static int ChildCount(Transform transform)
-        {
-            return transform.children.Count;
         }
     }
 }

@@ -349,11 +349,10 @@ namespace UnityEngine
         public Transform transform { get { return m_transform; } }
     }
 
+    /// <summary>Particles are drawn, so nothing happens here.</summary>
     public sealed class ParticleSystem : Component
     {
-        internal bool playing;
-
-        public void Play() { playing = true; }
-        public void Stop() { playing = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 }
