@@ -22,6 +22,8 @@ public class OptionBoard : MonoBehaviour {
     public GameObject RateUsButton;
 
     public GameObject CreditsPanel;
+    // Whether the board was opened on the map, as OpenBoardAni clears inMap.
+    private bool openedInMap;
     void Start() {
         instance = this;
         RateUsButton.SetActive(false);
@@ -50,6 +52,7 @@ public class OptionBoard : MonoBehaviour {
             }
             // Status is set immediately, while the board is still animating in.
             GameScene.instance.SceneStatus = GameScene.StayInScene.OptionBoard;
+            openedInMap = GameScene.inMap;
             Singleton<GameMgr>.Instance.Audios.PlaySfx(Singleton<GameMgr>.Instance.Audios.ButtonClick);
             // Counts every accepted open of the panel. Clicks ignored while changing are not
             // counted.
@@ -63,8 +66,8 @@ public class OptionBoard : MonoBehaviour {
 
     public void CloseBoard() {
         if (!GameScene.changing) {
-            // CloseBoard picks the status to return to from inMap at the moment it is clicked.
-            if (GameScene.inMap) {
+            // CloseBoard returns to where the board was opened: the map or the level.
+            if (openedInMap) {
                 GameScene.instance.SceneStatus = GameScene.StayInScene.Map;
             } else {
                 GameScene.instance.SceneStatus = GameScene.StayInScene.Game;
@@ -236,7 +239,7 @@ public class OptionBoard : MonoBehaviour {
             TheBoard.SetActive(false);
             OptionBlockItem.SetActive(false);
             GameScene.changing = false;
-            GameScene.inMap = true;
+            GameScene.inMap = openedInMap;
             Bland.instance.enabled = false;
         });
         // This mirrors the open tweens. After truncation, BlurRadius drops to 0 as soon as the

@@ -10,11 +10,12 @@ namespace TechMgr
     public delegate void OnRemoteConfigRefreshed(bool isNewVersion);
 
     /// <summary>
-    /// The remote config: RemoteConfig's own values until the server's copy replaces them.
+    /// The remote config: RemoteConfig's own values until the server's copy replaces them. A newer
+    /// copy is kept under Application.persistentDataPath, and the next start begins from it.
     /// </summary>
     public static class Remote
     {
-        private static RemoteConfig s_config = new RemoteConfig();
+        private static RemoteConfig s_config = LoadKeptConfig();
 
         public static OnRemoteConfigRefreshed onRemoteConfigRefreshedDelegate;
 
@@ -60,10 +61,33 @@ namespace TechMgr
             if (isNewVersion)
             {
                 s_config = serverConfig;
+                File.WriteAllText(KeptConfigPath, downloader.text);
             }
             if (onRemoteConfigRefreshedDelegate != null)
             {
                 onRemoteConfigRefreshedDelegate(isNewVersion);
+            }
+        }
+
+        private static string KeptConfigPath
+        {
+            get { return Path.Combine(Application.persistentDataPath, "RemoteConfig.xml"); }
+        }
+
+        private static RemoteConfig LoadKeptConfig()
+        {
+            if (!File.Exists(KeptConfigPath))
+            {
+                return new RemoteConfig();
+            }
+            try
+            {
+                return (RemoteConfig)new XmlSerializer(typeof(RemoteConfig)).Deserialize(new StringReader(File.ReadAllText(KeptConfigPath)));
+            }
+            catch (Exception e)
+            {
+                Debug.LogWarning("[Remote] Unable to read the kept config: " + e.Message);
+                return new RemoteConfig();
             }
         }
     }

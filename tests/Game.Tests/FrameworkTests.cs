@@ -18,7 +18,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void A_newer_remote_config_replaces_the_config_and_makes_cross_sell_fetch_again()
+        public void A_newer_remote_config_replaces_the_config_makes_cross_sell_fetch_again_and_is_kept_for_the_next_start()
         {
             int version = Remote.Config.ConfigVersion;
             string remote = RemoteConfig(version + 1, 55);
@@ -46,6 +46,14 @@ namespace Game.Tests
             Host.Frame(3);
             Assert.False(raised);
             Assert.Equal(60, Remote.Config.crossCellRate);
+
+            // The next start, with no server: the kept config and its ad rule.
+            Environment.SetEnvironmentVariable("UNITY_HOST_MAP", null);
+            NewRun();
+            StartScene.Build();
+            Host.Frame(3);
+            Assert.Equal(60, Remote.Config.crossCellRate);
+            Assert.Equal(new[] { 1, 0, 1, 10, 1, 20 }, Tuner.interstitialShowLogic);
         }
 
         [Fact]

@@ -229,17 +229,33 @@ namespace Game.Tests
             Assert.Equal(GameScene.StayInScene.Map, world.Scene.SceneStatus);
             GameScene.changing = false;
 
-            Host.PressKey(KeyCode.Escape);
-            Host.Seconds(2f);
-            Assert.Equal(GameScene.StayInScene.Home, world.Scene.SceneStatus);
-            Assert.True(world.Canvus.TapText.activeSelf);
-
+            // The options opened on the map close back to the map.
             world.Options.OpenBoard();
             Host.Seconds(1f);
             Host.PressKey(KeyCode.Escape);
             Host.Seconds(1f);
             Assert.False(world.Options.TheBoard.activeSelf);
             Assert.False(world.Blur.enabled);
+            Assert.Equal(GameScene.StayInScene.Map, world.Scene.SceneStatus);
+            Assert.True(GameScene.inMap);
+
+            Host.PressKey(KeyCode.Escape);
+            Host.Seconds(2f);
+            Assert.Equal(GameScene.StayInScene.Home, world.Scene.SceneStatus);
+            Assert.True(world.Canvus.TapText.activeSelf);
+
+            // In a level, the back key opens the options, and closing them goes back to the level.
+            world.Canvus.CloseHome();
+            Host.Seconds(2f);
+            Host.Click(ButtonOf(world, 0));
+            Host.Until(() => !GameScene.GameOver && !GameScene.changing, 5f);
+            Host.PressKey(KeyCode.Escape);
+            Host.Seconds(1f);
+            Assert.Equal(GameScene.StayInScene.OptionBoard, world.Scene.SceneStatus);
+            world.Options.CloseBoard();
+            Host.Seconds(1f);
+            Assert.Equal(GameScene.StayInScene.Game, world.Scene.SceneStatus);
+            Assert.False(GameScene.inMap);
 
             world.Scene.SceneStatus = GameScene.StayInScene.Home;
             Host.PressKey(KeyCode.Escape);

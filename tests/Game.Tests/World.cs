@@ -26,8 +26,9 @@ namespace Game.Tests
             Host.Reset();
             TechMgr.Datastore.LoadModelsFromDisk();
             TechMgr.Backdoor.Reset();
-            // A new start of the app: the remote config is RemoteConfig's own values again.
-            typeof(TechMgr.Remote).GetField("s_config", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new RemoteConfig());
+            // A new start of the app: the remote config is read again as a new process reads it.
+            System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+            typeof(TechMgr.Remote).GetField("s_config", hidden).SetValue(null, typeof(TechMgr.Remote).GetMethod("LoadKeptConfig", hidden).Invoke(null, null));
             TechMgr.Remote.onRemoteConfigRefreshedDelegate = null;
             GameScene.changing = false;
             GameScene.isInLevelMode = true;
