@@ -11,7 +11,7 @@ namespace Example
     {
         public static GameMgr Build()
         {
-            Host.Register("OGCrossSellAdPrefab", Prefab<OGCrossSellPrefabScript>("OGCrossSellAdPrefab"));
+            Host.Register("OGCrossSellAdPrefab", CrossSellAdPrefab());
             GameObject scene = Host.Create("Scene", null, false);
 
             Host.Create("Tuner", scene.transform).AddComponent<Tuner>();
@@ -36,10 +36,12 @@ namespace Example
             return gameMgr;
         }
 
-        private static GameObject Prefab<T>(string name) where T : Component
+        /// <summary>The cross-sell ad view: its script, and the ad's image, hidden until an ad shows.</summary>
+        private static GameObject CrossSellAdPrefab()
         {
-            GameObject prefab = Host.Prefab(name);
-            Host.Create("View", prefab.transform).AddComponent<T>();
+            GameObject prefab = Host.Prefab("OGCrossSellAdPrefab");
+            OGCrossSellPrefabScript view = Host.Create("View", prefab.transform).AddComponent<OGCrossSellPrefabScript>();
+            view.adImage = Host.Create("Ad", view.transform, false).AddComponent<UnityEngine.UI.Image>();
             return prefab;
         }
     }

@@ -15,4 +15,6 @@ public class CsAppConfig
     public int rotationLimit;
     public string fullAdPortraitUrl;
     public string fullAdLandscapeUrl;
+    public string fullAdPortraitHash;
+    public string fullAdLandscapeHash;
 }

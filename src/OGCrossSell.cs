@@ -122,8 +122,9 @@ public class OGCrossSell : BasePlugin {
     }
 
     /// <summary>
-    /// Picks the first app whose ad image is ready, counts an impression (LimitReached at the
-    /// rotation limit) and reports the popup; the cross and tick buttons then act on that app.
+    /// Picks the first app whose ad image is ready, shows it on the ad view, counts an impression
+    /// (LimitReached at the rotation limit) and reports the popup; the view's cross and tick buttons
+    /// then act on that app.
     /// </summary>
     public bool ShowFullAd()
     {
@@ -135,6 +136,7 @@ public class OGCrossSell : BasePlugin {
             return false;
         }
         selectedCsApp = csApp;
+        prefabController.ShowAd(cachedSprite);
         csApp.appData.impressionCount++;
         if (csApp.appData.impressionCount >= csApp.appData.currentRotationLimit) {
             csApp.appData.status = CsAppStatus.LimitReached;
@@ -650,6 +652,7 @@ public class OGCrossSell : BasePlugin {
         {
             foreach (CsApp csApp in crossableCsApps)
             {
+                if (csApp.appData.status == CsAppStatus.Configured) csApp.appData.status = CsAppStatus.PreparingAd;
                 if (csApp.appData.status == CsAppStatus.PreparingAd)
                 {
                     string urlToLoad = csApp.appConfig.fullAdPortraitUrl;
@@ -676,10 +679,9 @@ public class OGCrossSell : BasePlugin {
                     }
                     else
                     {
-                        // The response body read as text is treated as the expected hash, and the
-                        // same response's bytes are hashed for comparison. The download only
-                        // counts as verified when the MD5 of the bytes equals that text.
-                        receivedHash = downloader.text;
+                        // The expected hash is the config's, for the orientation's url. The download
+                        // only counts as verified when the MD5 of the bytes equals it.
+                        receivedHash = OGKey.IsPortrait ? csApp.appConfig.fullAdPortraitHash : csApp.appConfig.fullAdLandscapeHash;
                         if(receivedHash == null || receivedHash.Length <= 0)
                         {
                             if (m_logEnabled) Debug.LogWarning("[OGCrossSell] [ " + urlToLoad + " ] , challenge not received!");

@@ -27,11 +27,15 @@ namespace Game.Tests
             base.Dispose();
         }
 
+        static readonly byte[] AdImage = new Texture2D(4, 2, TextureFormat.RGB24, false).EncodeToPNG();
+        static readonly string AdHash = System.Convert.ToHexStringLower(System.Security.Cryptography.MD5.HashData(AdImage));
+
         static string App(string sku, int rotationLimit)
         {
             return "<csAppConfig><sku>" + sku + "</sku><appTitle>" + sku + "</appTitle><androidPackage>com.example." + sku + "</androidPackage>"
                 + "<deepLinkScheme>" + sku + "://</deepLinkScheme><rotationLimit>" + rotationLimit + "</rotationLimit>"
-                + "<fullAdPortraitUrl>http://game-server.example/ads/" + sku + "_cafe.png</fullAdPortraitUrl></csAppConfig>";
+                + "<fullAdPortraitUrl>http://game-server.example/ads/" + sku + "_" + AdHash + ".png</fullAdPortraitUrl>"
+                + "<fullAdPortraitHash>" + AdHash + "</fullAdPortraitHash></csAppConfig>";
         }
 
         static string Config(string priorities)
@@ -120,26 +124,42 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void The_shown_ads_buttons_open_the_store_save_the_click_once_and_call_back()
+        public void A_configured_apps_ad_is_downloaded_checked_and_shown_and_its_buttons_open_the_store_and_call_back()
         {
-            Directory.CreateDirectory(Path.Combine(SaveFolder, "CrossSell"));
-            File.WriteAllBytes(Path.Combine(SaveFolder, "CrossSell", "appb.png"), new Texture2D(4, 2, TextureFormat.RGB24, false).EncodeToPNG());
-            Save(new CsAppData { sku = "appb", status = CsAppStatus.ReadyToServe, fullAdFilename = "appb.png", fullAdHash = "cafe", currentRotationLimit = 2 });
+            server.Files["/ads/appb_" + AdHash + ".png"] = AdImage;
             Start();
+            OGCrossSellPrefabScript view = crossSell.prefabController;
+            Assert.False(view.adImage.gameObject.activeSelf);
             string popped = null, crossed = null;
             crossSell.onAdPopupDelegate = sku => popped = sku;
             crossSell.onCrossButtonClickedDelegate = sku => crossed = sku;
 
             Assert.True(CrossSell.ShowFullAd());
             Assert.Equal("appb", popped);
-            crossSell.TickButtonClicked();
+            Assert.True(view.adImage.gameObject.activeSelf);
+            Assert.Equal(AdImage, view.adImage.sprite.texture.EncodeToPNG());
+            view.TickButton();
+            Assert.False(view.adImage.gameObject.activeSelf);
             crossSell.TickButtonClicked();
             Assert.Contains("market://details?id=com.example.appb", Host.OpenedUrls);
             Datastore.LoadModelsFromDisk();
             Assert.Equal("appb", Datastore.GetModel<OGCrossSellDb>().clickedYesStrings);
             Assert.Equal(1, Datastore.GetModel<OGCrossSellDb>().appData.Single(app => app.sku == "appb").impressionCount);
-            crossSell.CrossButtonClicked();
+
+            Assert.True(CrossSell.ShowFullAd());
+            view.CrossButton();
             Assert.Equal("appb", crossed);
+            Assert.False(view.adImage.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void An_image_whose_hash_differs_from_the_configs_is_not_served()
+        {
+            server.Files["/ads/appb_" + AdHash + ".png"] = new Texture2D(2, 2, TextureFormat.RGB24, false).EncodeToPNG();
+            Start();
+            Assert.True(server.Requests.Any(request => request.Path.StartsWith("/ads/appb_")));
+            Assert.Equal(CsAppStatus.PreparingAd, crossSell.crossableCsApps.Single(app => app.appData.sku == "appb").appData.status);
+            Assert.False(CrossSell.ShowFullAd());
         }
 
         [Fact]

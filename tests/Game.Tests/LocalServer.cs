@@ -25,6 +25,8 @@ namespace Game.Tests
         readonly Thread thread;
         public readonly ConcurrentQueue<Request> Requests = new ConcurrentQueue<Request>();
         public Func<Request, (int status, string body)> Answer;
+        /// <summary>Binary answers by path, served before Answer is asked.</summary>
+        public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
         public readonly string Url;
 
         public LocalServer(Func<Request, (int, string)> answer)
@@ -61,9 +63,9 @@ namespace Game.Tests
                     Headers = context.Request.Headers.AllKeys.ToDictionary(k => k, k => context.Request.Headers[k]),
                     Body = new StreamReader(context.Request.InputStream).ReadToEnd(),
                 };
-                (int status, string body) = Answer(request);
+                (int status, string body) = Files.TryGetValue(request.Path, out byte[] file) ? (200, null) : Answer(request);
                 Requests.Enqueue(request);
-                byte[] bytes = Encoding.UTF8.GetBytes(body);
+                byte[] bytes = file ?? Encoding.UTF8.GetBytes(body);
                 context.Response.StatusCode = status;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
