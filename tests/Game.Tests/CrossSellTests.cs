@@ -157,7 +157,7 @@ namespace Game.Tests
         {
             server.Files["/ads/appb_" + AdHash + ".png"] = new Texture2D(2, 2, TextureFormat.RGB24, false).EncodeToPNG();
             Start();
-            Assert.True(server.Requests.Any(request => request.Path.StartsWith("/ads/appb_")));
+            Assert.Contains(server.Requests, request => request.Path.StartsWith("/ads/appb_"));
             Assert.Equal(CsAppStatus.PreparingAd, crossSell.crossableCsApps.Single(app => app.appData.sku == "appb").appData.status);
             Assert.False(CrossSell.ShowFullAd());
         }
