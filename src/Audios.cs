@@ -227,15 +227,15 @@ public class Audios : MonoBehaviour
     }
 
     /// <summary>
-    /// The clip argument is not used; every source restarts, including ones that had already
-    /// finished.
+    /// The clip argument is not used; only the sources that PauseAll paused go on, so finished or
+    /// switched-off ones stay silent.
     /// </summary>
     public void ResumeAll(AudioClip audio)
     {
         for (int i = 0; i < AudioSources.Length; i++)
         {
             AudioSource audioSource = AudioSources[i];
-            audioSource.Play();
+            audioSource.UnPause();
         }
     }
 
@@ -272,8 +272,7 @@ public class Audios : MonoBehaviour
     }
 
     /// <summary>
-    /// Fades from 1 rather than from the stored music volume, so the first frames can be louder
-    /// than the set level; a zero music volume skips the fade.
+    /// Fades from the stored music volume to 0; a zero music volume skips the fade.
     /// </summary>
     public void SoftStopBGM(AudioClip audio)
     {
@@ -282,7 +281,7 @@ public class Audios : MonoBehaviour
         {
             // Tween is tied to this object, so destroying it during the one second fade leaves the
             // source playing.
-            LeanTween.value(base.gameObject, 1f, 0f, 1f).setOnUpdate(delegate(float value)
+            LeanTween.value(base.gameObject, m_bgmVolume, 0f, 1f).setOnUpdate(delegate(float value)
             {
                 audioSourceForClip.volume = value;
             }).setEase(LeanTweenType.easeOutSine).setOnComplete(delegate

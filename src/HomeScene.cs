@@ -68,12 +68,11 @@ public class HomeScene : BaseScene
 			LeanTween.moveLocalX(ColorObj[0], -3055f, colorFlowTime);
 			LeanTween.moveLocalX(ColorObj[1], 0f, colorFlowTime);
 			yield return new WaitForSeconds(colorFlowTime);
-			ColorObj[0].transform.localPosition = new Vector3(3055f, ColorObj[0].transform.position.y, ColorObj[0].transform.position.z);
+			ColorObj[0].transform.localPosition = new Vector3(3055f, ColorObj[0].transform.localPosition.y, ColorObj[0].transform.localPosition.z);
 			LeanTween.moveLocalX(ColorObj[0], 0f, colorFlowTime);
 			LeanTween.moveLocalX(ColorObj[1], -3055f, colorFlowTime);
 			yield return new WaitForSeconds(colorFlowTime);
-			// Takes y and z from ColorObj[0], not ColorObj[1].
-			ColorObj[1].transform.localPosition = new Vector3(3055f, ColorObj[0].transform.position.y, ColorObj[0].transform.position.z);
+			ColorObj[1].transform.localPosition = new Vector3(3055f, ColorObj[1].transform.localPosition.y, ColorObj[1].transform.localPosition.z);
 		}
 	}
 

@@ -128,8 +128,9 @@ public class RemoteConfig
     public string FBPostText_009 = "Wanna know the story behind this cocktail & Island culture?";
 
     /// <summary>
-    /// Plain substring test against the Android version on every platform: "7.0" would also match
-    /// inside "17.0" or "7.01", and the iOS list is not checked here.
+    /// True when this platform's version is one of the entries of this platform's list; iOS reads
+    /// the iOS list, any other platform the Android one.
     /// </summary>
-    public bool InReview => InReviewAppVersionsAndroid.Contains(OGKey.AndroidAppVersion.ToString());
+    public bool InReview => Array.IndexOf((OGPlatform.IsIOS ? InReviewAppVersionsIOS : InReviewAppVersionsAndroid).Trim('{', '}').Split(',', StringSplitOptions.TrimEntries),
+        OGPlatform.IsIOS ? OGKey.IOSAppVersion : OGKey.AndroidAppVersion) >= 0;
 }

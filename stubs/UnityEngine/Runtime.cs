@@ -304,6 +304,7 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         bool m_playing;
+        bool m_paused;
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
@@ -312,9 +313,11 @@ namespace UnityEngine
         public float panStereo { get; set; }
         public bool isPlaying { get { return m_playing; } }
 
-        public void Play() { m_playing = true; }
-        public void Pause() { m_playing = false; }
-        public void Stop() { m_playing = false; }
+        public void Play() { m_playing = true; m_paused = false; }
+        public void Pause() { m_paused |= m_playing; m_playing = false; }
+        /// <summary>Goes on only where Pause stopped it.</summary>
+        public void UnPause() { m_playing |= m_paused; m_paused = false; }
+        public void Stop() { m_playing = false; m_paused = false; }
     }
 
     public enum RigidbodyType2D { Dynamic = 0, Static = 2 }

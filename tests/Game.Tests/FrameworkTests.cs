@@ -14,7 +14,8 @@ namespace Game.Tests
         static string RemoteConfig(int version, int crossCellRate)
         {
             return "<RemoteConfig><ConfigVersion>" + version + "</ConfigVersion><crossCellRate>" + crossCellRate
-                + "</crossCellRate><AdInterstitialShowLogic>{1,0,1,10,1,20}</AdInterstitialShowLogic></RemoteConfig>";
+                + "</crossCellRate><AdInterstitialShowLogic>{1,0,1,10,1,20}</AdInterstitialShowLogic>"
+                + "<InReviewAppVersionsAndroid>{6.9, 17.0}</InReviewAppVersionsAndroid></RemoteConfig>";
         }
 
         [Fact]
@@ -30,6 +31,9 @@ namespace Game.Tests
             Remote.onRemoteConfigRefreshedDelegate += isNew => raised = isNew;
             Assert.Equal(55, Remote.Config.crossCellRate);
             Assert.Equal("{1,0,1,10,1,20}", Remote.Config.AdInterstitialShowLogic);
+            // The built-in list holds this build's 7.0; the server's {6.9, 17.0} does not.
+            Assert.True(new RemoteConfig().InReview);
+            Assert.False(Remote.Config.InReview);
 
             remote = RemoteConfig(version + 2, 60);
             int crossSellFetches = server.Requests.Count(r => r.Path.EndsWith("cross_sell"));

@@ -60,10 +60,18 @@ namespace Game.Tests
         {
             world = GameWorld.Build();
             Host.Frame();
+            world.Home.ColorObj[0].transform.parent.position = new Vector3(0f, 5f, 2f);
             world.Home.SetViewActive(true);
             Host.Seconds(1f);
             Assert.InRange(world.Home.ColorObj[0].transform.localPosition.x, -3054f, -1f);
             Assert.InRange(world.Home.World.transform.position.x, -1f, 1f);
+            // Both strips jump back once a cycle and keep their height under a moved parent.
+            Host.Seconds(5.5f);
+            foreach (GameObject strip in world.Home.ColorObj)
+            {
+                Assert.Equal(0f, strip.transform.localPosition.y);
+                Assert.Equal(0f, strip.transform.localPosition.z);
+            }
 
             world.Home.SetViewActive(false);
             Host.Seconds(1f);

@@ -96,6 +96,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Resume_all_goes_on_with_what_pause_all_paused_and_replays_nothing_else()
+        {
+            AudioClip ding = new AudioClip("Ding");
+            audios.PlayBgm(music);
+            audios.EnabledBgm(false);
+            audios.PlaySfx(new AudioClip("Punch"));
+            audios.PlaySfx(ding);
+            audios.StopSFX(ding);
+            audios.PauseAll();
+            Assert.False(audios.AudioSources[1].isPlaying);
+            audios.ResumeAll(null);
+            Assert.True(audios.AudioSources[1].isPlaying);
+            Assert.False(audios.AudioSources[2].isPlaying);
+            Assert.False(audios.AudioSources[0].isPlaying);
+        }
+
+        [Fact]
         public void Soft_stop_with_the_music_muted_leaves_the_channel_as_it_is()
         {
             audios.PlayBgm(music);
