@@ -461,7 +461,7 @@ public class BuildInfinity : MonoBehaviour
                 ifWind = false;
                 ifEdge = false;
             }
-            else if (floorText > bossStartPlace && !inBossArea)
+            else if (floorText >= bossStartPlace && !inBossArea)
             {
                 bossStartPlace = floorText;
                 inBossArea = true;

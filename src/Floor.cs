@@ -49,11 +49,12 @@ public class Floor : MonoBehaviour
 
     IEnumerator selfGrowAndDistruct(GameObject bar)
     {
-        // Grows almost at once, stays for a second, then fades; the bar is never destroyed, so
-        // each call leaves another object under this floor.
+        // Grows almost at once, stays for a second, then fades and is destroyed.
         LeanTween.scaleX(bar, 1f, 0.03f);
         yield return new WaitForSeconds(1);
         LeanTween.alpha(bar.transform.GetComponent<RectTransform>(), 0f, 0.3f);
+        yield return new WaitForSeconds(0.3f);
+        Destroy(bar);
     }
 
     IEnumerator selfGrowAndDistruct2(GameObject bar)
@@ -62,6 +63,8 @@ public class Floor : MonoBehaviour
         LeanTween.scaleX(bar, 0.5f, 0.05f);
         yield return new WaitForSeconds(1);
         LeanTween.alpha(bar.transform.GetComponent<RectTransform>(), 0f, 0.3f);
+        yield return new WaitForSeconds(0.3f);
+        Destroy(bar);
     }
 
 

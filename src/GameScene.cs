@@ -326,10 +326,9 @@ public class GameScene : BaseScene
 		else
 		{
 			TechMgr.Datastore.GameDb.levelList[TechMgr.Datastore.GameDb.GameLevel].retryFirstPass++;
+			// Play time until the first pass, measured from GlassBall.startTime.
+			TechMgr.Datastore.GameDb.levelList[TechMgr.Datastore.GameDb.GameLevel].timeSpentFirstPass += Time.time - GlassBall.startTime;
 		}
-		// Play time is added whether or not the level was passed before, measured from
-		// GlassBall.startTime.
-		TechMgr.Datastore.GameDb.levelList[TechMgr.Datastore.GameDb.GameLevel].timeSpentFirstPass += Time.time - GlassBall.startTime;
 		TechMgr.Analytics.PostDataToServerIfOk();
 	}
 

@@ -250,13 +250,12 @@ public class GlassBall : MonoBehaviour {
 
                 TheCup.GetComponent<PlayerCup>().enabled = true;
 
-                // nextCupType is refreshed only when the next cup is to the right, or at the same
-                // x.
+                // toRight is set only when the next cup is to the right, or at the same x.
                 if (TheCup.transform.position.x <= TheCup.GetComponentInParent<FloorData>().nextCup.transform.position.x)
                 {
                     TheCup.GetComponent<PlayerCup>().toRight = true;
-                    nextCupType = TheCup.GetComponentInParent<FloorData>().nextCup.GetComponentInParent<FloorData>().cupType;
                 }
+                nextCupType = TheCup.GetComponentInParent<FloorData>().nextCup.GetComponentInParent<FloorData>().cupType;
 
                 TheCup.GetComponent<PlayerCup>().EnableBar.SetActive(false);
 
@@ -441,7 +440,7 @@ public class GlassBall : MonoBehaviour {
             GameObject star = Instantiate(StarPartical, transform);
             // The star is parented to the ball, then re-parented to the ball's parent, so it stays
             // in place while the ball moves.
-            star.transform.SetParent(star.transform.parent);
+            star.transform.SetParent(transform.parent);
             StartCoroutine(selfDistruct(star));
             Singleton<GameMgr>.Instance.Audios.PlaySfx(Singleton<GameMgr>.Instance.Audios.Ice[Random.Range(0, 7)]);
         }
@@ -461,7 +460,7 @@ public class GlassBall : MonoBehaviour {
             // mirrored by hand.
             GetComponent<Rigidbody2D>().velocity = new Vector2(-GetComponent<Rigidbody2D>().velocity.x, GetComponent<Rigidbody2D>().velocity.y);
             GameObject star = Instantiate(StarPartical, transform);
-            star.transform.SetParent(star.transform.parent);
+            star.transform.SetParent(transform.parent);
             StartCoroutine(selfDistruct(star));
             Singleton<GameMgr>.Instance.Audios.PlaySfx(Singleton<GameMgr>.Instance.Audios.TouchFloor);
         }

@@ -255,8 +255,8 @@ public class GlassBallInfinity : MonoBehaviour
                 if (TheCup.transform.position.x <= TheCup.GetComponentInParent<FloorData>().nextCup.transform.position.x)
                 {
                     TheCup.GetComponent<PlayerCup>().toRight = true;
-                    nextCupType = TheCup.GetComponentInParent<FloorData>().nextCup.GetComponentInParent<FloorData>().cupType;
                 }
+                nextCupType = TheCup.GetComponentInParent<FloorData>().nextCup.GetComponentInParent<FloorData>().cupType;
 
                 if (!TheCup.GetComponent<PlayerCup>().ifDark)
                 {
@@ -359,7 +359,7 @@ public class GlassBallInfinity : MonoBehaviour
         if (target.transform.tag == "Wall")
         {
             GameObject star = Instantiate(StarPartical, transform);
-            star.transform.SetParent(star.transform.parent);
+            star.transform.SetParent(transform.parent);
             StartCoroutine(selfDistruct(star));
             Singleton<GameMgr>.Instance.Audios.PlaySfx(Singleton<GameMgr>.Instance.Audios.Ice[Random.Range(0, 7)]);
         }
@@ -379,7 +379,7 @@ public class GlassBallInfinity : MonoBehaviour
             // bounces back into play.
             GetComponent<Rigidbody2D>().velocity = new Vector2(-GetComponent<Rigidbody2D>().velocity.x, GetComponent<Rigidbody2D>().velocity.y);
             GameObject star = Instantiate(StarPartical, transform);
-            star.transform.SetParent(star.transform.parent);
+            star.transform.SetParent(transform.parent);
             StartCoroutine(selfDistruct(star));
             Singleton<GameMgr>.Instance.Audios.PlaySfx(Singleton<GameMgr>.Instance.Audios.TouchFloor);
         }

@@ -606,8 +606,8 @@ public class LevelMenu : MonoBehaviour
     // 맵 버튼이 닫히면서 열리는 애니메이션
     public void CloseMap(int mapID, bool toLeft)
     {
-        // The restore index ObjId is shared by the synchronous branch and the fade callbacks of
-        // one call.
+        // ObjId walks Map*_All in step with MapDataList*; a fade callback keeps the index it was
+        // given, as it runs after the loop.
         int ObjId = 0;
         switch (mapID)
         {
@@ -630,12 +630,13 @@ public class LevelMenu : MonoBehaviour
                     // at once.
                     if (g.GetComponent<Image>() != null)
                     {
+                        int id = ObjId;
+                        ObjId += 1;
                         LeanTween.alpha(g.GetComponent<RectTransform>(), 0f, 0.3f).setEase(LeanTweenType.easeInOutSine)
                             .setOnComplete(() =>
                             {
-                                g.transform.localScale = MapDataList1[ObjId].originScale;
-                                g.transform.eulerAngles = MapDataList1[ObjId].originRotation;
-                                ObjId += 1;
+                                g.transform.localScale = MapDataList1[id].originScale;
+                                g.transform.eulerAngles = MapDataList1[id].originRotation;
                             });
                     }
 
@@ -676,12 +677,13 @@ public class LevelMenu : MonoBehaviour
 
                     if (g.GetComponent<Image>() != null)
                     {
+                        int id = ObjId;
+                        ObjId += 1;
                         LeanTween.alpha(g.GetComponent<RectTransform>(), 0f, 0.3f).setEase(LeanTweenType.easeInOutSine)
                             .setOnComplete(() =>
                             {
-                                g.transform.localScale = MapDataList2[ObjId].originScale;
-                                g.transform.eulerAngles = MapDataList2[ObjId].originRotation;
-                                ObjId += 1;
+                                g.transform.localScale = MapDataList2[id].originScale;
+                                g.transform.eulerAngles = MapDataList2[id].originRotation;
                             });
                     }
 
@@ -713,12 +715,13 @@ public class LevelMenu : MonoBehaviour
 
                     if (g.GetComponent<Image>() != null)
                     {
+                        int id = ObjId;
+                        ObjId += 1;
                         LeanTween.alpha(g.GetComponent<RectTransform>(), 0f, 0.3f).setEase(LeanTweenType.easeInOutSine)
                             .setOnComplete(() =>
                             {
-                                g.transform.localScale = MapDataList3[ObjId].originScale;
-                                g.transform.eulerAngles = MapDataList3[ObjId].originRotation;
-                                ObjId += 1;
+                                g.transform.localScale = MapDataList3[id].originScale;
+                                g.transform.eulerAngles = MapDataList3[id].originRotation;
                             });
                     }
 
@@ -747,12 +750,13 @@ public class LevelMenu : MonoBehaviour
 
                     if (g.GetComponent<Image>() != null)
                     {
+                        int id = ObjId;
+                        ObjId += 1;
                         LeanTween.alpha(g.GetComponent<RectTransform>(), 0f, 0.3f).setEase(LeanTweenType.easeInOutSine)
                             .setOnComplete(() =>
                                 {
-                                    g.transform.localScale = MapDataList4[ObjId].originScale;
-                                    g.transform.eulerAngles = MapDataList4[ObjId].originRotation;
-                                    ObjId += 1;
+                                    g.transform.localScale = MapDataList4[id].originScale;
+                                    g.transform.eulerAngles = MapDataList4[id].originRotation;
                                 });
                     }
 
@@ -783,12 +787,13 @@ public class LevelMenu : MonoBehaviour
 
                     if (g.GetComponent<Image>() != null)
                     {
+                        int id = ObjId;
+                        ObjId += 1;
                         LeanTween.alpha(g.GetComponent<RectTransform>(), 0f, 0.3f).setEase(LeanTweenType.easeInOutSine)
                             .setOnComplete(() =>
                             {
-                                g.transform.localScale = MapDataList5[ObjId].originScale;
-                                g.transform.eulerAngles = MapDataList5[ObjId].originRotation;
-                                ObjId += 1;
+                                g.transform.localScale = MapDataList5[id].originScale;
+                                g.transform.eulerAngles = MapDataList5[id].originRotation;
                             });
                     }
 
@@ -815,12 +820,13 @@ public class LevelMenu : MonoBehaviour
 
                     if (g.GetComponent<Image>() != null)
                     {
+                        int id = ObjId;
+                        ObjId += 1;
                         LeanTween.alpha(g.GetComponent<RectTransform>(), 0f, 0.3f).setEase(LeanTweenType.easeInOutSine)
                             .setOnComplete(() =>
                             {
-                                g.transform.localScale = MapDataList6[ObjId].originScale;
-                                g.transform.eulerAngles = MapDataList6[ObjId].originRotation;
-                                ObjId += 1;
+                                g.transform.localScale = MapDataList6[id].originScale;
+                                g.transform.eulerAngles = MapDataList6[id].originRotation;
                             });
                     }
 
@@ -847,12 +853,13 @@ public class LevelMenu : MonoBehaviour
 
                     if (g.GetComponent<Image>() != null)
                     {
+                        int id = ObjId;
+                        ObjId += 1;
                         LeanTween.alpha(g.GetComponent<RectTransform>(), 0f, 0.3f).setEase(LeanTweenType.easeInOutSine)
                             .setOnComplete(() =>
                             {
-                                g.transform.localScale = MapDataList7[ObjId].originScale;
-                                g.transform.eulerAngles = MapDataList7[ObjId].originRotation;
-                                ObjId += 1;
+                                g.transform.localScale = MapDataList7[id].originScale;
+                                g.transform.eulerAngles = MapDataList7[id].originRotation;
                             });
                     }
 
@@ -879,12 +886,13 @@ public class LevelMenu : MonoBehaviour
 
                     if (g.GetComponent<Image>() != null)
                     {
+                        int id = ObjId;
+                        ObjId += 1;
                         LeanTween.alpha(g.GetComponent<RectTransform>(), 0f, 0.3f).setEase(LeanTweenType.easeInOutSine)
                             .setOnComplete(() =>
                             {
-                                g.transform.localScale = MapDataList8[ObjId].originScale;
-                                g.transform.eulerAngles = MapDataList8[ObjId].originRotation;
-                                ObjId += 1;
+                                g.transform.localScale = MapDataList8[id].originScale;
+                                g.transform.eulerAngles = MapDataList8[id].originRotation;
                             });
                     }
 
@@ -911,12 +919,13 @@ public class LevelMenu : MonoBehaviour
 
                     if (g.GetComponent<Image>() != null)
                     {
+                        int id = ObjId;
+                        ObjId += 1;
                         LeanTween.alpha(g.GetComponent<RectTransform>(), 0f, 0.3f).setEase(LeanTweenType.easeInOutSine)
                             .setOnComplete(() =>
                             {
-                                g.transform.localScale = MapDataList9[ObjId].originScale;
-                                g.transform.eulerAngles = MapDataList9[ObjId].originRotation;
-                                ObjId += 1;
+                                g.transform.localScale = MapDataList9[id].originScale;
+                                g.transform.eulerAngles = MapDataList9[id].originRotation;
                             });
                     }
 

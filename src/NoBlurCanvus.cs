@@ -318,7 +318,7 @@ public class NoBlurCanvus : MonoBehaviour
     {
         if (TechMgr.Datastore.GameDb.targetMapID == 0)
         {
-            LeanTween.moveX(LeftRightButton[0], -Tuner.screenAspect / 200f, 0.3f).setEase(LeanTweenType.easeInOutSine).setOnComplete(() => { LeftRightButton[0].SetActive(false); });
+            LeanTween.moveX(LeftRightButton[0], -((Screen.width + 400 / (Screen.height / 2272f)) / 200f), 0.3f).setEase(LeanTweenType.easeInOutSine).setOnComplete(() => { LeftRightButton[0].SetActive(false); });
         }
         else
         {

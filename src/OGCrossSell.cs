@@ -81,8 +81,9 @@ public class OGCrossSell : BasePlugin {
         downloadConfigOnlyAfterXHours = (!OGKey.IsDevMode ? TechMgr.Remote.Config.OGCrossSellDownloadConfigOnlyAfterXHours : 0);
         initCompleted = false;
 
-		// The prefab is created again on every Init, so the re-initialize button adds another
-		// instance under this object.
+		// The prefab is created again on every Init; the re-initialize button's Init replaces the
+		// earlier instance.
+		if (prefab != null) UnityEngine.Object.Destroy (prefab);
 		GameObject prefabAsset = Resources.Load<GameObject>("OGCrossSellAdPrefab");
 		prefab = UnityEngine.Object.Instantiate (prefabAsset) as GameObject;
 		prefab.transform.SetParent (this.transform, false);
@@ -336,9 +337,8 @@ public class OGCrossSell : BasePlugin {
 
                 foreach (string incomingSku in sortedSkuList)
                 {
-                    // Skus are matched case-insensitively elsewhere, but this own-sku check is an
-                    // exact, case-sensitive match.
-                    if (incomingSku == ourSku) continue; // Don't cross sell your own Apps.
+                    // Matched case-insensitively, as the config and db lookups match skus.
+                    if (string.Equals(incomingSku, ourSku, StringComparison.OrdinalIgnoreCase)) continue; // Don't cross sell your own Apps.
 
                     CsAppConfig appConfig = GetAppConfigFromConfig(incomingSku);
 
@@ -415,8 +415,9 @@ public class OGCrossSell : BasePlugin {
                             csApp.appData.fullAdFilename = null;
                             csApp.appData.fullAdHash = null;
                             // IsClickedYes is only filled in for apps newly found to be installed,
-                            // so the callback can tell whether the install followed a click.
-                            csApp.IsClickedYes = IsClickedYes(csApp.appConfig.sku);
+                            // so the callback can tell whether the install followed a click. The
+                            // sku is looked up as SaveIsClickedYes stored it.
+                            csApp.IsClickedYes = IsClickedYes(csApp.appData.sku);
 
                             if (newInstallCsApps == null) {
                                 newInstallCsApps = new List<CsApp> ();
@@ -736,6 +737,8 @@ public class OGCrossSell : BasePlugin {
                             }
                         }
                     }
+
+                    downloader.Dispose();
 
                     // Status moves to ReadyToServe only when verification passed and the file was
                     // written. If not, status stays PreparingAd and the download is retried on the

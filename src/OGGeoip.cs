@@ -65,6 +65,7 @@ public class OGGeoip : BasePlugin, IOGGeoip
 			// Reads the flag after SaveToDisk, so a body without iso_code reports failure.
 			onCountryDetect (m_db.isDetectSuccess, m_db.country.iso_code, m_db.country.geoname_id, m_db.country.names);
 		}
+		www.Dispose ();
 	}
 
 	public override void _RegisterBackdoor ()

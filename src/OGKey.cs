@@ -120,8 +120,7 @@ public class OGKey
     public static readonly AdPosition OGAdBannerPosition = AdPosition.Bottom;
 
     /// <summary>
-    /// Banner height by screen height: above 720 gives 90, 400 to 719 gives 50, below 400 gives 32.
-    /// Exactly 720 fails both tests and also gives 32.
+    /// Banner height by screen height: above 720 gives 90, 400 to 720 gives 50, below 400 gives 32.
     /// </summary>
     public static float OGAdBannerHeight
     {
@@ -131,7 +130,7 @@ public class OGKey
             {
                 return 90;
             }
-            if (UnityEngine.Screen.height >= 400 && UnityEngine.Screen.height < 720)
+            if (UnityEngine.Screen.height >= 400 && UnityEngine.Screen.height <= 720)
             {
                 return 50;
             }
