@@ -300,15 +300,13 @@ public class Audios : MonoBehaviour
         if (isEnabled)
         {
             m_bgmEnabled = true;
-            AudioSource audioSource = AudioSources[0];
             // Replays the current music clip from its start.
-            audioSource.Play();
+            AudioSources[0].Play();
         }
         else
         {
             m_bgmEnabled = false;
-            AudioSource audioSource2 = AudioSources[0];
-            audioSource2.Stop();
+            AudioSources[0].Stop();
         }
     }
 

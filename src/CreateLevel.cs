@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -35,13 +34,13 @@ public class CreateLevel : MonoBehaviour
 	{
 		instance = this;
 		// Removing before adding keeps exactly one subscription of this handler, even if Awake
-		// runs again on a new instance of the component. Delegate.Remove matches on the same
+		// runs again on a new instance of the component. Removing matches on the same
 		// target and method, so it has no effect the first time.
-		TechMgr.Ad.OnVideoRewarded = (OGAdDelegateReward)Delegate.Remove(TechMgr.Ad.OnVideoRewarded, new OGAdDelegateReward(OnVideoRewarded));
-		TechMgr.Ad.OnVideoRewarded = (OGAdDelegateReward)Delegate.Combine(TechMgr.Ad.OnVideoRewarded, new OGAdDelegateReward(OnVideoRewarded));
+		TechMgr.Ad.OnVideoRewarded -= OnVideoRewarded;
+		TechMgr.Ad.OnVideoRewarded += OnVideoRewarded;
 		// Same remove-then-add pattern, so one interstitial close never triggers two reloads.
-		TechMgr.Ad.OnInterstitialClosed = (OGAdDelegate)Delegate.Remove(TechMgr.Ad.OnInterstitialClosed, new OGAdDelegate(OnInterstitialClosed));
-		TechMgr.Ad.OnInterstitialClosed = (OGAdDelegate)Delegate.Combine(TechMgr.Ad.OnInterstitialClosed, new OGAdDelegate(OnInterstitialClosed));
+		TechMgr.Ad.OnInterstitialClosed -= OnInterstitialClosed;
+		TechMgr.Ad.OnInterstitialClosed += OnInterstitialClosed;
 	}
 
 	public void createLevel()
@@ -109,11 +108,11 @@ public class CreateLevel : MonoBehaviour
 			_ = thisButton.transform.GetComponent<Image>().color;
 			// Scales up for 0.15 s and bounces back over 0.6 s. The move below uses the same
 			// timing, so both finish together.
-			LeanTween.scale(thisButton, new Vector3(1.2f, 1.2f, 1.2f), 0.15f).setEase(LeanTweenType.easeOutSine).setOnComplete((Action)delegate
+			LeanTween.scale(thisButton, new Vector3(1.2f, 1.2f, 1.2f), 0.15f).setEase(LeanTweenType.easeOutSine).setOnComplete(delegate
 			{
 				LeanTween.scale(thisButton, Vector3.one, 0.6f).setEase(LeanTweenType.easeOutBounce);
 			});
-			LeanTween.moveLocalY(thisButton, thisButton.transform.localPosition.y + 50f, 0.15f).setEase(LeanTweenType.easeOutSine).setOnComplete((Action)delegate
+			LeanTween.moveLocalY(thisButton, thisButton.transform.localPosition.y + 50f, 0.15f).setEase(LeanTweenType.easeOutSine).setOnComplete(delegate
 			{
 				LeanTween.moveLocalY(thisButton, thisButton.transform.localPosition.y - 50f, 0.6f).setEase(LeanTweenType.easeOutBounce);
 			});
@@ -219,11 +218,10 @@ public class CreateLevel : MonoBehaviour
 			{
 				GlassBall.instance.Hand.SetActive(false);
 			}
-			GameObject[] array = GameObject.FindGameObjectsWithTag("Cup");
-			foreach (GameObject gameObject in array)
+			foreach (GameObject cup in GameObject.FindGameObjectsWithTag("Cup"))
 			{
 				// Every object tagged "Cup" must carry a PlayerCup, or this line throws.
-				gameObject.transform.GetComponent<PlayerCup>().Stop = true;
+				cup.transform.GetComponent<PlayerCup>().Stop = true;
 			}
 			PrevLevel = CurrentLevel;
 		}
@@ -245,7 +243,7 @@ public class CreateLevel : MonoBehaviour
 			yield return new WaitForSeconds(0.3f);
 			GameScene.instance.FadeImage.SetActive(false);
 			GameScene.instance.UIObjects.SetActive(false);
-			LeanTween.alpha(WhiteImage.transform.GetComponent<RectTransform>(), 0f, 0.3f).setEase(LeanTweenType.easeInOutSine).setOnComplete((Action)delegate
+			LeanTween.alpha(WhiteImage.transform.GetComponent<RectTransform>(), 0f, 0.3f).setEase(LeanTweenType.easeInOutSine).setOnComplete(delegate
 			{
 				WhiteImage.SetActive(false);
 			});
@@ -314,7 +312,7 @@ public class CreateLevel : MonoBehaviour
 		}
 		else
 		{
-			LeanTween.delayedCall(0.3f, (Action)delegate
+			LeanTween.delayedCall(0.3f, delegate
 			{
 				Singleton<GameMgr>.Instance.Audios.PlayBgm(Singleton<GameMgr>.Instance.Audios.LevelBGM, true);
 			});
@@ -391,7 +389,7 @@ public class CreateLevel : MonoBehaviour
 				}
 			}
 		}
-		LeanTween.alpha(LevelBlock.transform.GetComponent<RectTransform>(), 0f, 0.5f).setEase(LeanTweenType.easeInOutSine).setOnComplete((Action)delegate
+		LeanTween.alpha(LevelBlock.transform.GetComponent<RectTransform>(), 0f, 0.5f).setEase(LeanTweenType.easeInOutSine).setOnComplete(delegate
 		{
 			LevelBlock.SetActive(false);
 		});
@@ -423,10 +421,9 @@ public class CreateLevel : MonoBehaviour
 			{
 				GlassBall.instance.Hand.SetActive(false);
 			}
-			GameObject[] array = GameObject.FindGameObjectsWithTag("Cup");
-			foreach (GameObject gameObject in array)
+			foreach (GameObject cup in GameObject.FindGameObjectsWithTag("Cup"))
 			{
-				gameObject.transform.GetComponent<PlayerCup>().Stop = true;
+				cup.transform.GetComponent<PlayerCup>().Stop = true;
 			}
 			PrevLevel = CurrentLevel;
 		}
@@ -440,7 +437,7 @@ public class CreateLevel : MonoBehaviour
 			LeanTween.moveLocalX(PrevLevel, -Tuner.screenAspect, 0.3f).setEase(LeanTweenType.easeInOutSine);
 		}
 		LevelMenu.instance.restartAni(TechMgr.Datastore.GameDb.targetMapID);
-		LeanTween.alpha(WhiteImage.transform.GetComponent<RectTransform>(), 0f, 0.5f).setEase(LeanTweenType.easeInOutSine).setOnComplete((Action)delegate
+		LeanTween.alpha(WhiteImage.transform.GetComponent<RectTransform>(), 0f, 0.5f).setEase(LeanTweenType.easeInOutSine).setOnComplete(delegate
 		{
 			WhiteImage.SetActive(false);
 		});
@@ -506,7 +503,7 @@ public class CreateLevel : MonoBehaviour
 				TechMgr.Ad.LoadInterstitial();
 			}
 		}
-		LeanTween.alpha(WhiteImage.transform.GetComponent<RectTransform>(), 0f, 0.15f).setEase(LeanTweenType.easeInOutSine).setOnComplete((Action)delegate
+		LeanTween.alpha(WhiteImage.transform.GetComponent<RectTransform>(), 0f, 0.15f).setEase(LeanTweenType.easeInOutSine).setOnComplete(delegate
 		{
 			WhiteImage.SetActive(false);
 		});
@@ -563,22 +560,22 @@ public class CreateLevel : MonoBehaviour
 		NoBlurCanvus.instance.ReviveBeerPart[0].transform.GetComponent<Image>().fillAmount = 1f;
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveText, 1f, 0.7f).setEase(LeanTweenType.easeOutElastic);
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveBeer, 1f, 0.7f).setEase(LeanTweenType.easeOutElastic);
-		LeanTween.scaleY(NoBlurCanvus.instance.ReviveButton, 1f, 0.7f).setEase(LeanTweenType.easeOutElastic).setOnComplete((Action)delegate
+		LeanTween.scaleY(NoBlurCanvus.instance.ReviveButton, 1f, 0.7f).setEase(LeanTweenType.easeOutElastic).setOnComplete(delegate
 		{
 			LeanTween.scale(NoBlurCanvus.instance.ReviveButton, new Vector3(1.1f, 1.1f, 1.1f), 0.5f).setLoopPingPong(-1).setEase(LeanTweenType.easeOutSine);
 		});
 		// changing is lowered only after the Continue and No buttons have finished scaling in, so
 		// the buttons cannot be tapped during the entrance.
-		LeanTween.scaleY(NoBlurCanvus.instance.NoReviveButton, 1f, 0.7f).setEase(LeanTweenType.easeOutElastic).setOnComplete((Action)delegate
+		LeanTween.scaleY(NoBlurCanvus.instance.NoReviveButton, 1f, 0.7f).setEase(LeanTweenType.easeOutElastic).setOnComplete(delegate
 		{
 			GameScene.changing = false;
-			LeanTween.scaleY(NoBlurCanvus.instance.ReviveBeerPart[1], 0f, 1f).setEase(LeanTweenType.easeInBack).setOnComplete((Action)delegate
+			LeanTween.scaleY(NoBlurCanvus.instance.ReviveBeerPart[1], 0f, 1f).setEase(LeanTweenType.easeInBack).setOnComplete(delegate
 			{
 				// The fill drains from 1 to 0 over 9 s, then the revive is declined automatically.
 				LeanTween.value(NoBlurCanvus.instance.ReviveBeerPart[0], delegate(float fill)
 				{
 					NoBlurCanvus.instance.ReviveBeerPart[0].transform.GetComponent<Image>().fillAmount = fill;
-				}, 1f, 0f, 9f).setEase(LeanTweenType.easeInOutSine).setOnComplete((Action)delegate
+				}, 1f, 0f, 9f).setEase(LeanTweenType.easeInOutSine).setOnComplete(delegate
 				{
 					StartCoroutine(noReviveAni());
 				});
@@ -621,19 +618,19 @@ public class CreateLevel : MonoBehaviour
 		NoBlurCanvus.instance.ReviveBeerPart[0].transform.GetComponent<Image>().fillAmount = 1f;
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveText, 1f, 0.7f).setEase(LeanTweenType.easeOutElastic);
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveBeer, 1f, 0.7f).setEase(LeanTweenType.easeOutElastic);
-		LeanTween.scaleY(NoBlurCanvus.instance.ReviveButton, 1f, 0.7f).setEase(LeanTweenType.easeOutElastic).setOnComplete((Action)delegate
+		LeanTween.scaleY(NoBlurCanvus.instance.ReviveButton, 1f, 0.7f).setEase(LeanTweenType.easeOutElastic).setOnComplete(delegate
 		{
 			LeanTween.scale(NoBlurCanvus.instance.ReviveButton, new Vector3(1.1f, 1.1f, 1.1f), 0.5f).setLoopPingPong(-1).setEase(LeanTweenType.easeOutSine);
 		});
-		LeanTween.scaleY(NoBlurCanvus.instance.NoReviveButton, 1f, 0.7f).setEase(LeanTweenType.easeOutElastic).setOnComplete((Action)delegate
+		LeanTween.scaleY(NoBlurCanvus.instance.NoReviveButton, 1f, 0.7f).setEase(LeanTweenType.easeOutElastic).setOnComplete(delegate
 		{
 			GameScene.changing = false;
-			LeanTween.scaleY(NoBlurCanvus.instance.ReviveBeerPart[1], 0f, 1f).setEase(LeanTweenType.easeInBack).setOnComplete((Action)delegate
+			LeanTween.scaleY(NoBlurCanvus.instance.ReviveBeerPart[1], 0f, 1f).setEase(LeanTweenType.easeInBack).setOnComplete(delegate
 			{
 				LeanTween.value(NoBlurCanvus.instance.ReviveBeerPart[0], delegate(float fill)
 				{
 					NoBlurCanvus.instance.ReviveBeerPart[0].transform.GetComponent<Image>().fillAmount = fill;
-				}, 1f, 0f, 9f).setEase(LeanTweenType.easeInOutSine).setOnComplete((Action)delegate
+				}, 1f, 0f, 9f).setEase(LeanTweenType.easeInOutSine).setOnComplete(delegate
 				{
 					StartCoroutine(noReviveAni());
 				});
@@ -678,7 +675,7 @@ public class CreateLevel : MonoBehaviour
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveText, 0f, 0.3f).setEase(LeanTweenType.easeInBack);
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveBeer, 0f, 0.3f).setEase(LeanTweenType.easeInBack);
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveButton, 0f, 0.3f).setEase(LeanTweenType.easeInBack);
-		LeanTween.scaleY(NoBlurCanvus.instance.NoReviveButton, 0f, 0.3f).setEase(LeanTweenType.easeInBack).setOnComplete((Action)delegate
+		LeanTween.scaleY(NoBlurCanvus.instance.NoReviveButton, 0f, 0.3f).setEase(LeanTweenType.easeInBack).setOnComplete(delegate
 		{
 			NoBlurCanvus.instance.ReviveGroup.SetActive(false);
 		});
@@ -690,23 +687,23 @@ public class CreateLevel : MonoBehaviour
 		{
 			CupColor.instance.ColorTheCup(cup.transform.parent.gameObject);
 		}
-		LeanTween.alpha(NoBlurCanvus.instance.BlandBoard.GetComponent<RectTransform>(), 0f, 0.2f).setEase(LeanTweenType.easeInOutSine).setOnComplete((Action)delegate
+		LeanTween.alpha(NoBlurCanvus.instance.BlandBoard.GetComponent<RectTransform>(), 0f, 0.2f).setEase(LeanTweenType.easeInOutSine).setOnComplete(delegate
 		{
 			NoBlurCanvus.instance.BlandBoard.SetActive(false);
 		});
-		LeanTween.value(NoBlurCanvus.instance.MainCamera.gameObject, 1f, 0f, 0.3f).setOnUpdate(delegate(float value1)
+		LeanTween.value(NoBlurCanvus.instance.MainCamera.gameObject, 1f, 0f, 0.3f).setOnUpdate(delegate(float value)
 		{
-			Bland.BlurRadius = (int)value1;
+			Bland.BlurRadius = (int)value;
 		});
-		LeanTween.value(NoBlurCanvus.instance.MainCamera.gameObject, 3f, 0f, 0.3f).setOnUpdate(delegate(float value1)
+		LeanTween.value(NoBlurCanvus.instance.MainCamera.gameObject, 3f, 0f, 0.3f).setOnUpdate(delegate(float value)
 		{
-			Bland.downSample = (int)value1;
+			Bland.downSample = (int)value;
 		});
-		LeanTween.value(NoBlurCanvus.instance.MainCamera.gameObject, 3f, 0f, 0.3f).setOnUpdate(delegate(float value1)
+		LeanTween.value(NoBlurCanvus.instance.MainCamera.gameObject, 3f, 0f, 0.3f).setOnUpdate(delegate(float value)
 		{
-			Bland.iteration = (int)value1;
+			Bland.iteration = (int)value;
 		})
-			.setOnComplete((Action)delegate
+			.setOnComplete(delegate
 			{
 				Bland.instance.enabled = false;
 			});
@@ -748,8 +745,7 @@ public class CreateLevel : MonoBehaviour
 		yield return new WaitForSeconds(0.1f);
 		GameScene.changing = false;
 		GameScene.GameOver = false;
-		GameObject[] effectBar = GlassBall.instance.EffectBar;
-		foreach (GameObject effect in effectBar)
+		foreach (GameObject effect in GlassBall.instance.EffectBar)
 		{
 			StartCoroutine(effect.GetComponent<EffectBar>().EffectAni());
 		}
@@ -771,7 +767,7 @@ public class CreateLevel : MonoBehaviour
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveText, 0f, 0.3f).setEase(LeanTweenType.easeInBack);
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveBeer, 0f, 0.3f).setEase(LeanTweenType.easeInBack);
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveButton, 0f, 0.3f).setEase(LeanTweenType.easeInBack);
-		LeanTween.scaleY(NoBlurCanvus.instance.NoReviveButton, 0f, 0.3f).setEase(LeanTweenType.easeInBack).setOnComplete((Action)delegate
+		LeanTween.scaleY(NoBlurCanvus.instance.NoReviveButton, 0f, 0.3f).setEase(LeanTweenType.easeInBack).setOnComplete(delegate
 		{
 			NoBlurCanvus.instance.ReviveGroup.SetActive(false);
 		});
@@ -782,23 +778,23 @@ public class CreateLevel : MonoBehaviour
 		{
 			CupColor.instance.ColorTheCup(cup.transform.parent.gameObject);
 		}
-		LeanTween.alpha(NoBlurCanvus.instance.BlandBoard.GetComponent<RectTransform>(), 0f, 0.2f).setEase(LeanTweenType.easeInOutSine).setOnComplete((Action)delegate
+		LeanTween.alpha(NoBlurCanvus.instance.BlandBoard.GetComponent<RectTransform>(), 0f, 0.2f).setEase(LeanTweenType.easeInOutSine).setOnComplete(delegate
 		{
 			NoBlurCanvus.instance.BlandBoard.SetActive(false);
 		});
-		LeanTween.value(NoBlurCanvus.instance.MainCamera.gameObject, 1f, 0f, 0.3f).setOnUpdate(delegate(float value1)
+		LeanTween.value(NoBlurCanvus.instance.MainCamera.gameObject, 1f, 0f, 0.3f).setOnUpdate(delegate(float value)
 		{
-			Bland.BlurRadius = (int)value1;
+			Bland.BlurRadius = (int)value;
 		});
-		LeanTween.value(NoBlurCanvus.instance.MainCamera.gameObject, 3f, 0f, 0.3f).setOnUpdate(delegate(float value1)
+		LeanTween.value(NoBlurCanvus.instance.MainCamera.gameObject, 3f, 0f, 0.3f).setOnUpdate(delegate(float value)
 		{
-			Bland.downSample = (int)value1;
+			Bland.downSample = (int)value;
 		});
-		LeanTween.value(NoBlurCanvus.instance.MainCamera.gameObject, 3f, 0f, 0.3f).setOnUpdate(delegate(float value1)
+		LeanTween.value(NoBlurCanvus.instance.MainCamera.gameObject, 3f, 0f, 0.3f).setOnUpdate(delegate(float value)
 		{
-			Bland.iteration = (int)value1;
+			Bland.iteration = (int)value;
 		})
-			.setOnComplete((Action)delegate
+			.setOnComplete(delegate
 			{
 				Bland.instance.enabled = false;
 			});
@@ -880,12 +876,12 @@ public class CreateLevel : MonoBehaviour
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveText, 0f, 0.3f).setEase(LeanTweenType.easeInBack);
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveBeer, 0f, 0.3f).setEase(LeanTweenType.easeInBack);
 		LeanTween.scaleY(NoBlurCanvus.instance.ReviveButton, 0f, 0.3f).setEase(LeanTweenType.easeInBack);
-		LeanTween.scaleY(NoBlurCanvus.instance.NoReviveButton, 0f, 0.3f).setEase(LeanTweenType.easeInBack).setOnComplete((Action)delegate
+		LeanTween.scaleY(NoBlurCanvus.instance.NoReviveButton, 0f, 0.3f).setEase(LeanTweenType.easeInBack).setOnComplete(delegate
 		{
 			NoBlurCanvus.instance.ReviveGroup.SetActive(false);
 		});
 		yield return new WaitForSeconds(0.2f);
-		LeanTween.alpha(NoBlurCanvus.instance.BlandBoard.GetComponent<RectTransform>(), 0f, 0.2f).setEase(LeanTweenType.easeInOutSine).setOnComplete((Action)delegate
+		LeanTween.alpha(NoBlurCanvus.instance.BlandBoard.GetComponent<RectTransform>(), 0f, 0.2f).setEase(LeanTweenType.easeInOutSine).setOnComplete(delegate
 		{
 			NoBlurCanvus.instance.BlandBoard.SetActive(false);
 		});
@@ -901,7 +897,7 @@ public class CreateLevel : MonoBehaviour
 		{
 			Bland.iteration = (int)value;
 		})
-			.setOnComplete((Action)delegate
+			.setOnComplete(delegate
 			{
 				Bland.instance.enabled = false;
 			});
@@ -940,10 +936,9 @@ public class CreateLevel : MonoBehaviour
 			{
 				GlassBall.instance.Hand.SetActive(false);
 			}
-			GameObject[] array = GameObject.FindGameObjectsWithTag("Cup");
-			foreach (GameObject gameObject in array)
+			foreach (GameObject cup in GameObject.FindGameObjectsWithTag("Cup"))
 			{
-				gameObject.transform.GetComponent<PlayerCup>().Stop = true;
+				cup.transform.GetComponent<PlayerCup>().Stop = true;
 			}
 			PrevLevel = CurrentLevel;
 		}
@@ -955,7 +950,7 @@ public class CreateLevel : MonoBehaviour
 			yield return new WaitForSeconds(0.3f);
 			LeanTween.moveLocalX(PrevLevel, -Tuner.screenAspect, 0.3f).setEase(LeanTweenType.easeInOutSine);
 		}
-		LeanTween.alpha(WhiteImage.transform.GetComponent<RectTransform>(), 0f, 0.5f).setEase(LeanTweenType.easeInOutSine).setOnComplete((Action)delegate
+		LeanTween.alpha(WhiteImage.transform.GetComponent<RectTransform>(), 0f, 0.5f).setEase(LeanTweenType.easeInOutSine).setOnComplete(delegate
 		{
 			WhiteImage.SetActive(false);
 		});
@@ -1011,27 +1006,23 @@ public class CreateLevel : MonoBehaviour
 		BossCup2Obj[0].SetActive(true);
 		// Waits one frame after activation before recolouring the effect bars.
 		yield return new WaitForEndOfFrame();
-		GameObject[] bossEffectBar = BossEffectBar;
-		foreach (GameObject effectBar in bossEffectBar)
+		foreach (GameObject effectBar in BossEffectBar)
 		{
 			effectBar.transform.GetComponent<Image>().color = Tuner.UIColors[TechMgr.Datastore.GameDb.targetMapID][5];
 		}
-		GameObject[] bossCup1EffectBar = BossCup1EffectBar;
-		foreach (GameObject effectBar2 in bossCup1EffectBar)
+		foreach (GameObject effectBar in BossCup1EffectBar)
 		{
-			effectBar2.transform.GetComponent<Image>().color = Tuner.UIColors[TechMgr.Datastore.GameDb.targetMapID][5];
+			effectBar.transform.GetComponent<Image>().color = Tuner.UIColors[TechMgr.Datastore.GameDb.targetMapID][5];
 		}
-		GameObject[] bossCup2EffectBar = BossCup2EffectBar;
-		foreach (GameObject effectBar3 in bossCup2EffectBar)
+		foreach (GameObject effectBar in BossCup2EffectBar)
 		{
-			effectBar3.transform.GetComponent<Image>().color = Tuner.UIColors[TechMgr.Datastore.GameDb.targetMapID][5];
+			effectBar.transform.GetComponent<Image>().color = Tuner.UIColors[TechMgr.Datastore.GameDb.targetMapID][5];
 		}
 		LeanTween.moveX(BossCup1Obj[0], -1.1f, 0.6f).setEase(LeanTweenType.easeInSine);
 		LeanTween.moveX(BossCup2Obj[0], 1.1f, 0.6f).setEase(LeanTweenType.easeInSine);
 		yield return new WaitForSeconds(0.6f);
 		Singleton<GameMgr>.Instance.Audios.PlaySfx(Singleton<GameMgr>.Instance.Audios.Ding);
-		GameObject[] bossEffectBar2 = BossEffectBar;
-		foreach (GameObject effect in bossEffectBar2)
+		foreach (GameObject effect in BossEffectBar)
 		{
 			StartCoroutine(effect.GetComponent<EffectBar>().EffectAni());
 		}
@@ -1044,24 +1035,22 @@ public class CreateLevel : MonoBehaviour
 		LeanTween.rotateZ(BossCup1Obj[1], 0f, 2f).setEase(LeanTweenType.easeOutElastic);
 		LeanTween.rotateZ(BossCup2Obj[1], 0f, 2f).setEase(LeanTweenType.easeOutElastic);
 		yield return new WaitForSeconds(0.6f);
-		LeanTween.scale(BossCup1Obj[0], Vector3.zero, 0.4f).setEase(LeanTweenType.easeInBack).setOnComplete((Action)delegate
+		LeanTween.scale(BossCup1Obj[0], Vector3.zero, 0.4f).setEase(LeanTweenType.easeInBack).setOnComplete(delegate
 		{
 			BossCup1Obj[0].SetActive(false);
 		});
-		LeanTween.scale(BossCup2Obj[0], Vector3.zero, 0.4f).setEase(LeanTweenType.easeInBack).setOnComplete((Action)delegate
+		LeanTween.scale(BossCup2Obj[0], Vector3.zero, 0.4f).setEase(LeanTweenType.easeInBack).setOnComplete(delegate
 		{
 			BossCup2Obj[0].SetActive(false);
 		});
 		yield return new WaitForSeconds(0.3f);
-		GameObject[] bossCup1EffectBar2 = BossCup1EffectBar;
-		foreach (GameObject effect2 in bossCup1EffectBar2)
+		foreach (GameObject effect in BossCup1EffectBar)
 		{
-			StartCoroutine(effect2.GetComponent<EffectBar>().EffectAni());
+			StartCoroutine(effect.GetComponent<EffectBar>().EffectAni());
 		}
-		GameObject[] bossCup2EffectBar2 = BossCup2EffectBar;
-		foreach (GameObject effect3 in bossCup2EffectBar2)
+		foreach (GameObject effect in BossCup2EffectBar)
 		{
-			StartCoroutine(effect3.GetComponent<EffectBar>().EffectAni());
+			StartCoroutine(effect.GetComponent<EffectBar>().EffectAni());
 		}
 	}
 

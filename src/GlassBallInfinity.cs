@@ -690,11 +690,9 @@ public class GlassBallInfinity : MonoBehaviour
         LeanTween.scale(GlassBallImage, Vector3.zero, 0.3f).setEase(LeanTweenType.easeInBack);
         LeanTween.scale(GameScene.instance.ExtraLifeHeart, Vector3.zero, 0.3f).setEase(LeanTweenType.easeInBack);
         yield return new WaitForSeconds(0.2f);
-        GameObject[] EffectBarArray = EffectBar;
-        for (int i = 0; i < EffectBarArray.Length; i++)
+        foreach (GameObject Bar in EffectBar)
         {
-            GameObject obj = EffectBarArray[i];
-            StartCoroutine(obj.GetComponent<EffectBar>().EffectAni());
+            StartCoroutine(Bar.GetComponent<EffectBar>().EffectAni());
         }
         yield return new WaitForSeconds(0.2f);
         LeanTween.scale(GameScene.instance.ExtraLifeCircle, Vector3.one, 0.3f).setEase(LeanTweenType.easeOutSine);
@@ -860,11 +858,9 @@ public class GlassBallInfinity : MonoBehaviour
         // flyFloor new floors are built while the ball is on the balloon, so they exist before it
         // comes down.
         StartCoroutine(BuildInfinity.instance.BuildFloors(Tuner.flyFloor));
-        GameObject[] EffectBarArray = TargetSpring.GetComponentInChildren<Spring>().EffectBar;
-        for (int i = 0; i < EffectBarArray.Length; i++)
+        foreach (GameObject Bar in TargetSpring.GetComponentInChildren<Spring>().EffectBar)
         {
-            GameObject obj = EffectBarArray[i];
-            StartCoroutine(obj.GetComponent<EffectBar>().EffectAni());
+            StartCoroutine(Bar.GetComponent<EffectBar>().EffectAni());
         }
         yield return new WaitForSeconds(0.1f);
         LeanTween.scaleX(TargetSpring.GetComponentInChildren<Spring>().BalloonImage[1], 1, 0.2f).setEase(LeanTweenType.easeOutSine);
@@ -950,11 +946,9 @@ public class GlassBallInfinity : MonoBehaviour
         // rocketFloor floors are built during the flight. This is the same count used for the
         // score skip.
         StartCoroutine(BuildInfinity.instance.BuildFloors(Tuner.rocketFloor));
-        GameObject[] EffectBarArray = TargetRocket.GetComponentInChildren<Rocket>().EffectBar;
-        for (int i = 0; i < EffectBarArray.Length; i++)
+        foreach (GameObject Bar in TargetRocket.GetComponentInChildren<Rocket>().EffectBar)
         {
-            GameObject obj = EffectBarArray[i];
-            StartCoroutine(obj.GetComponent<EffectBar>().EffectAni());
+            StartCoroutine(Bar.GetComponent<EffectBar>().EffectAni());
         }
         LeanTween.moveY(TargetRocket.transform.parent.transform.gameObject, TargetRocket.transform.parent.transform.position.y - 2.163f, 0.7f).setEase(LeanTweenType.easeOutBounce);
         LeanTween.scale(TargetRocket, Vector3.one, 0.7f).setEase(LeanTweenType.easeInOutSine);

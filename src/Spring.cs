@@ -27,7 +27,7 @@ public class Spring : MonoBehaviour
 		LeanTween.scale(Bubble, Vector3.zero, 0.5f).setEase(LeanTweenType.easeInBack);
 		base.transform.GetComponent<CircleCollider2D>().enabled = false;
 		LeanTween.scale(base.transform.gameObject, Vector3.zero, 0.5f).setEase(LeanTweenType.easeInBack);
-		LeanTween.scale(BalloonImage[0], Vector3.zero, 0.5f).setEase(LeanTweenType.easeInBack).setOnComplete((System.Action)delegate
+		LeanTween.scale(BalloonImage[0], Vector3.zero, 0.5f).setEase(LeanTweenType.easeInBack).setOnComplete(delegate
 		{
 			if (base.transform.gameObject != null)
 			{
