@@ -441,9 +441,9 @@ public class PlayerCup : MonoBehaviour
 			{
 				ComboObj[1].transform.localPosition = new Vector3(760f, ComboObj[1].transform.localPosition.y, ComboObj[1].transform.localPosition.z);
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				print(ex2);
+				print(ex);
 			}
 		}
 	}
