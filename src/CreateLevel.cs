@@ -296,7 +296,7 @@ public class CreateLevel : MonoBehaviour
 			LevelBlockText2.transform.GetComponent<Text>().fontSize = 100;
 			LevelBlockText.transform.GetComponent<Text>().text = string.Format("关卡 {0}", TechMgr.Datastore.GameDb.GameLevel + 1);
 			// Shows the one-based level number over a fixed total.
-			LevelBlockText2.transform.GetComponent<Text>().text = string.Concat((TechMgr.Datastore.GameDb.GameLevel + 1).ToString(), " / 90");
+			LevelBlockText2.transform.GetComponent<Text>().text = (TechMgr.Datastore.GameDb.GameLevel + 1) + " / 90";
 			LevelBlockText.transform.GetComponent<Shadow>().enabled = false;
 		}
 		// Both texts start off to the side at x = screenAspect and are tweened to 0, which gives

@@ -84,7 +84,7 @@ public class CreateLevelInfinity : MonoBehaviour {
 		// Lets the ball's final moment show for 0.2 seconds before the score screen covers it.
 		yield return new WaitForSeconds(0.2f);
 		GameOverPoint.transform.GetComponent<Text>().text = "<size= 420>" + GlassBallInfinity.gamePoint.ToString() + "</size>";
-        HighPoint.transform.GetComponent<Text>().text = string.Concat("BEST: ", TechMgr.Datastore.GameDb.endlessHighestScore.ToString());
+        HighPoint.transform.GetComponent<Text>().text = "BEST: " + TechMgr.Datastore.GameDb.endlessHighestScore;
 		WhiteImage.SetActive(true);
 		LeanTween.alpha(WhiteImage.transform.GetComponent<RectTransform>(), 0.97f, 0.3f).setEase(LeanTweenType.easeInOutSine);
 		LeanTween.textAlpha(GameOverPoint.transform.GetComponent<RectTransform>(), 1, 0.3f).setEase(LeanTweenType.easeInOutSine);

@@ -131,16 +131,16 @@ public class PlayerCup : MonoBehaviour
 		// First leg starts wherever the cup sits, so its time is the full sweep time scaled by the
 		// share of the track still ahead: e.g. cup at x=0 on a track 4 units wide gives (0 + 2) /
 		// 4 = half the time.
-		LeanTween.moveX(This, ((!toRight) ? (-1) : 1) * cupMoveTargetX, (((!ifFast) ? Tuner.PlayerCupTime : Tuner.PlayerCupFastTime) + GameScene.rubberBandingExtraTime) * ((((!toRight) ? 1 : (-1)) * base.transform.localPosition.x + (Tuner.screenAspect - ThisCupRect.sizeDelta.x) / 2f) / (Tuner.screenAspect - ThisCupRect.sizeDelta.x))).setEase(LeanTweenType.easeInOutSine);
+		LeanTween.moveX(This, (toRight ? 1 : -1) * cupMoveTargetX, ((ifFast ? Tuner.PlayerCupFastTime : Tuner.PlayerCupTime) + GameScene.rubberBandingExtraTime) * (((toRight ? -1 : 1) * base.transform.localPosition.x + (Tuner.screenAspect - ThisCupRect.sizeDelta.x) / 2f) / (Tuner.screenAspect - ThisCupRect.sizeDelta.x))).setEase(LeanTweenType.easeInOutSine);
 		// This wait repeats the tween's duration formula; change one and the other must match, or
 		// the fall check runs before or after the cup reaches the edge.
-		yield return new WaitForSeconds((((!ifFast) ? Tuner.PlayerCupTime : Tuner.PlayerCupFastTime) + GameScene.rubberBandingExtraTime) * ((((!toRight) ? 1 : (-1)) * base.transform.localPosition.x + (Tuner.screenAspect - ThisCupRect.sizeDelta.x) / 2f) / (Tuner.screenAspect - ThisCupRect.sizeDelta.x)));
+		yield return new WaitForSeconds(((ifFast ? Tuner.PlayerCupFastTime : Tuner.PlayerCupTime) + GameScene.rubberBandingExtraTime) * (((toRight ? -1 : 1) * base.transform.localPosition.x + (Tuner.screenAspect - ThisCupRect.sizeDelta.x) / 2f) / (Tuner.screenAspect - ThisCupRect.sizeDelta.x)));
 		// A fallable cup drops its floor on one side the first time it reaches that side; reaching
 		// a side whose floor already fell is what makes the cup fall with the ball.
 		if (fallable)
 		{
 			// Picks the flag of the side the first leg heads to.
-			if ((!toRight) ? ifLeftFalled : ifRightFalled)
+			if (toRight ? ifRightFalled : ifLeftFalled)
 			{
 				if (fallable && !GameScene.GameOver)
 				{
@@ -151,7 +151,7 @@ public class PlayerCup : MonoBehaviour
 						if (GlassBallInfinity.instance.inCup && GlassBallInfinity.instance.TheCup == This)
 						{
 							LeanTween.moveY(This, base.transform.position.y - 10f, 0.7f).setEase(LeanTweenType.easeInSine);
-							LeanTween.rotateZ(This, ((!toRight) ? 1 : (-1)) * 90, 0.7f).setEase(LeanTweenType.easeOutSine);
+							LeanTween.rotateZ(This, (toRight ? -1 : 1) * 90, 0.7f).setEase(LeanTweenType.easeOutSine);
 							if (GlassBallInfinity.extraLife > 0)
 							{
 								Singleton<GameMgr>.Instance.Audios.PlaySfx(Singleton<GameMgr>.Instance.Audios.TouchFloor);
@@ -171,7 +171,7 @@ public class PlayerCup : MonoBehaviour
 						// back along x while it plays.
 						LeanTween.cancel(This);
 						LeanTween.moveLocalY(This, base.transform.localPosition.y - 1000f, 0.7f).setEase(LeanTweenType.easeInSine);
-						LeanTween.rotateZ(This, ((!toRight) ? 1 : (-1)) * 90, 0.7f).setEase(LeanTweenType.easeOutSine);
+						LeanTween.rotateZ(This, (toRight ? -1 : 1) * 90, 0.7f).setEase(LeanTweenType.easeOutSine);
 						Stop = true;
 						// Stored before the wait, while the ball's cup still has its place in the
 						// level.
@@ -217,7 +217,7 @@ public class PlayerCup : MonoBehaviour
 		}
 		if (ifTilt)
 		{
-			LeanTween.rotateZ(This, ((!toRight) ? (-1) : 1) * Tuner.tileAngle, 0.1f);
+			LeanTween.rotateZ(This, (toRight ? 1 : -1) * Tuner.tileAngle, 0.1f);
 			yield return waitForSeconds_0_05;
 			// After the first leg the cup leans toward the side it just reached.
 			ifTiltLeft = toRight;
@@ -234,10 +234,10 @@ public class PlayerCup : MonoBehaviour
 			}
 			if (!Stop)
 			{
-				LeanTween.moveX(This, ((!toRight) ? 1 : (-1)) * cupMoveTargetX, ((!ifFast) ? Tuner.PlayerCupTime : Tuner.PlayerCupFastTime) + GameScene.rubberBandingExtraTime).setEase(LeanTweenType.easeInOutSine);
+				LeanTween.moveX(This, (toRight ? -1 : 1) * cupMoveTargetX, (ifFast ? Tuner.PlayerCupFastTime : Tuner.PlayerCupTime) + GameScene.rubberBandingExtraTime).setEase(LeanTweenType.easeInOutSine);
 				if (ifTilt)
 				{
-					LeanTween.rotateZ(This, ((!toRight) ? (-1) : 1) * Tuner.tileAngle, 0.1f);
+					LeanTween.rotateZ(This, (toRight ? 1 : -1) * Tuner.tileAngle, 0.1f);
 					yield return waitForSeconds_0_05;
 					ifTiltLeft = toRight;
 				}
@@ -247,7 +247,7 @@ public class PlayerCup : MonoBehaviour
 			{
 				// After the return leg the cup is at the side opposite toRight, so that side's
 				// floor flag is tested.
-				if (!((!toRight) ? ifRightFalled : ifLeftFalled))
+				if (!(toRight ? ifLeftFalled : ifRightFalled))
 				{
 					if (toRight)
 					{
@@ -267,7 +267,7 @@ public class PlayerCup : MonoBehaviour
 						if (GlassBallInfinity.instance.inCup && GlassBallInfinity.instance.TheCup == This)
 						{
 							LeanTween.moveY(This, base.transform.position.y - 10f, 0.7f).setEase(LeanTweenType.easeInSine);
-							LeanTween.rotateZ(This, ((!toRight) ? (-1) : 1) * 90, 0.7f).setEase(LeanTweenType.easeOutSine);
+							LeanTween.rotateZ(This, (toRight ? 1 : -1) * 90, 0.7f).setEase(LeanTweenType.easeOutSine);
 							if (GlassBallInfinity.extraLife > 0)
 							{
 								Singleton<GameMgr>.Instance.Audios.PlaySfx(Singleton<GameMgr>.Instance.Audios.TouchFloor);
@@ -285,7 +285,7 @@ public class PlayerCup : MonoBehaviour
 					{
 						LeanTween.cancel(This);
 						LeanTween.moveLocalY(This, base.transform.localPosition.y - 1000f, 0.7f).setEase(LeanTweenType.easeInSine);
-						LeanTween.rotateZ(This, ((!toRight) ? (-1) : 1) * 90, 0.7f).setEase(LeanTweenType.easeOutSine);
+						LeanTween.rotateZ(This, (toRight ? 1 : -1) * 90, 0.7f).setEase(LeanTweenType.easeOutSine);
 						Stop = true;
 						CreateLevel.instance.heightOfTheCup = GlassBall.instance.TheCup.transform.localPosition.y;
 						yield return waitForSeconds_0_2;
@@ -317,10 +317,10 @@ public class PlayerCup : MonoBehaviour
 			}
 			if (!Stop)
 			{
-				LeanTween.moveX(This, ((!toRight) ? (-1) : 1) * cupMoveTargetX, ((!ifFast) ? Tuner.PlayerCupTime : Tuner.PlayerCupFastTime) + GameScene.rubberBandingExtraTime).setEase(LeanTweenType.easeInOutSine);
+				LeanTween.moveX(This, (toRight ? 1 : -1) * cupMoveTargetX, (ifFast ? Tuner.PlayerCupFastTime : Tuner.PlayerCupTime) + GameScene.rubberBandingExtraTime).setEase(LeanTweenType.easeInOutSine);
 				if (ifTilt)
 				{
-					LeanTween.rotateZ(This, ((!toRight) ? 1 : (-1)) * Tuner.tileAngle, 0.1f);
+					LeanTween.rotateZ(This, (toRight ? -1 : 1) * Tuner.tileAngle, 0.1f);
 					yield return waitForSeconds_0_05;
 					ifTiltLeft = !toRight;
 				}
@@ -337,7 +337,7 @@ public class PlayerCup : MonoBehaviour
 				if (GlassBallInfinity.instance.inCup && GlassBallInfinity.instance.TheCup == This)
 				{
 					LeanTween.moveY(This, base.transform.position.y - 10f, 0.7f).setEase(LeanTweenType.easeInSine);
-					LeanTween.rotateZ(This, ((!toRight) ? 1 : (-1)) * 90, 0.7f).setEase(LeanTweenType.easeOutSine);
+					LeanTween.rotateZ(This, (toRight ? -1 : 1) * 90, 0.7f).setEase(LeanTweenType.easeOutSine);
 					if (GlassBallInfinity.extraLife > 0)
 					{
 						Singleton<GameMgr>.Instance.Audios.PlaySfx(Singleton<GameMgr>.Instance.Audios.TouchFloor);
@@ -354,7 +354,7 @@ public class PlayerCup : MonoBehaviour
 			}
 			LeanTween.cancel(This);
 			LeanTween.moveLocalY(This, base.transform.localPosition.y - 1000f, 0.7f).setEase(LeanTweenType.easeInSine);
-			LeanTween.rotateZ(This, ((!toRight) ? 1 : (-1)) * 90, 0.7f).setEase(LeanTweenType.easeOutSine);
+			LeanTween.rotateZ(This, (toRight ? -1 : 1) * 90, 0.7f).setEase(LeanTweenType.easeOutSine);
 			Stop = true;
 			CreateLevel.instance.heightOfTheCup = GlassBall.instance.TheCup.transform.localPosition.y;
 			yield return waitForSeconds_0_2;
