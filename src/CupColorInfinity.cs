@@ -34,9 +34,8 @@ public class CupColorInfinity : MonoBehaviour {
 	public void ColorTheCup(GameObject Floor){
 		Floor.GetComponent<FloorData>().CupImage.transform.GetComponent<Image>().color = ColorList[whichColorNow];
 		whichColorNow += 1;
-		// Wraps after the 16th colour, so the 17th cup gets the first colour again; the modulus
-		// must match ColorList's length.
-		whichColorNow %= 16;
+		// Wraps after the 16th colour, so the 17th cup gets the first colour again.
+		whichColorNow %= ColorList.Length;
 	}
 
 }
